@@ -4,7 +4,6 @@ using System.Runtime.InteropServices;
 using System.Management;
 using System.Windows.Forms;
 using System.Collections;
-using Xceed.UI;
 using System.Linq;
 
 namespace SysCompare
