@@ -614,7 +614,7 @@ namespace SysCompare {
             // counts as not required.
             if (this.tmp != "0" && this.tmp.Length > 0) {
               this._osInfoV2.Results["Windows Activation Required"] = "Yes";
-              this._osInfoV2.Results["Windows Remaining Grace Period"] = "RemainingGracePeriod";
+              this._osInfoV2.Results["Windows Remaining Grace Period"] = VerifyNotNullAndReturn(mgt["RemainingGracePeriod"]);
             }
             else {
               this._osInfoV2.Results["Windows Activation Required"] = "No";
@@ -983,7 +983,7 @@ namespace SysCompare {
       try {
         FileHandler.WriteToDebugFile("Querying Application Updates");
         //Note this needs to look under S-1-5-18 registry key since all application patches appear to exist there by default
-        RegistryKey registry = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products");
+        RegistryKey registry = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products");
         string[] productCodes = registry.GetSubKeyNames();
         FileHandler.WriteToDebugFile("Query Complete");
         foreach (string productCode in productCodes) {
@@ -1455,7 +1455,7 @@ namespace SysCompare {
         FileHandler.WriteToDebugFile("Query Net linkage");
         // The bind list is read after all adapters are stored. A missing value gives null, and the
         // foreach then throws into the NotifyOnly catch.
-        string[] bindOrderList = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("system\\currentcontrolset\\services\\tcpip\\linkage").GetValue("bind") as string[];
+        string[] bindOrderList = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("system\\currentcontrolset\\services\\tcpip\\linkage").GetValue("bind") as string[];
         int i = 0;
         foreach (string bindEntry in bindOrderList) {
           FileHandler.WriteToDebugFile("Bind Order Loop");
@@ -1527,7 +1527,7 @@ namespace SysCompare {
         //We should always be able to get the driver description
         //DeviceId comes in as 0-N but registry is stored at 4 digit no. PreFix output with 0 up to a total of 4 digits (0000-9999).
         string subKeyPath = @"SYSTEM\CurrentControlSet\Control\Class\{4D36E972-E325-11CE-BFC1-08002BE10318}\" + int.Parse(deviceID).ToString("D4");
-        string[] testsubkeys = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey(subKeyPath).GetSubKeyNames();
+        string[] testsubkeys = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey(subKeyPath).GetSubKeyNames();
         if (testsubkeys != null) {
           FileHandler.WriteToDebugFile("Processing Results");
           // A missing DriverDesc gives null, and ToUpperInvariant then throws, which also fails
@@ -1687,7 +1687,7 @@ namespace SysCompare {
       }
       try {
         FileHandler.WriteToDebugFile("Querying Installed Apps Native build");
-        RegistryKey registry = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
+        RegistryKey registry = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
         string[] productCodes = registry.GetSubKeyNames();
         FileHandler.WriteToDebugFile("Query Complete");
         object app;
@@ -1705,14 +1705,14 @@ namespace SysCompare {
               this._installedApplicationsV2.Results.Add("Version", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("DisplayVersion")));
               this._installedApplicationsV2.Results.Add("Install Location", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("InstallLocation")));
               this._installedApplicationsV2.Results.Add("Help Link", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("HelpLink")));
-              this._installedApplicationsV2.Results.Add("URL fInfo About", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("URLInfoAbout")));
+              this._installedApplicationsV2.Results.Add("URL Info About", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("URLInfoAbout")));
               this._installedApplicationsV2.AddEntryToResultsArray();
             }
           }
         }
         FileHandler.WriteToDebugFile("Querying Installed Apps WOW64");
         productCodes = null; //free up the cheap array, needed a second check for cross compatibility on 64 bit machines
-        registry = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
+        registry = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
         productCodes = registry.GetSubKeyNames();
         FileHandler.WriteToDebugFile("Query Complete");
         foreach (string productCode in productCodes) {
@@ -1799,10 +1799,10 @@ namespace SysCompare {
       }
       try {
         FileHandler.WriteToDebugFile("GPO Query");
-        string[] gpoGroup = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Group Policy\\History").GetSubKeyNames();
+        string[] gpoGroup = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Group Policy\\History").GetSubKeyNames();
         foreach (string type in gpoGroup) {
           FileHandler.WriteToDebugFile("GPOS Found");
-          string[] gpoNames = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Group Policy\\History\\" + type).GetSubKeyNames();
+          string[] gpoNames = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("Software\\Microsoft\\Windows\\CurrentVersion\\Group Policy\\History\\" + type).GetSubKeyNames();
           foreach (string gpoName in gpoNames) {
             FileHandler.WriteToDebugFile("Properties");
             this._groupPoliciesV2.Results.Add("Name", VerifyNotNullAndReturn(this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, "Software\\Microsoft\\Windows\\CurrentVersion\\Group Policy\\History\\" + type + "\\" + gpoName, "DisplayName")));
@@ -1843,7 +1843,7 @@ namespace SysCompare {
     /// <returns></returns>
     internal bool QueryCustomQueries() {
       // The count check only logs. With no queries defined, the loop below simply does nothing.
-      if (this.disabledScanCategories.Contains("Custom Queries")) {
+      if (this.disabledScanCategories.Contains("Custom WMI Queries")) {
         throw new CustomException(SeverityLevel.SkippedScan, "Skipping Custom Queries Catagory as it has been turned off.");
       } else if (UserOptions.CustomQueries.Count == 0) {
         FileHandler.WriteToDebugFile("Skipping Custom WMI Queries Catagory as there are none defined.");
@@ -2010,7 +2010,7 @@ namespace SysCompare {
     /// <returns></returns>
     private string GetRegistryValue(Microsoft.Win32.RegistryHive hDefKey, string sSubKeyName, string sValueName) {
       try {
-        RegistryKey oSubKey = RegistryKey.OpenRemoteBaseKey(hDefKey, this.wmiTargetName).OpenSubKey(sSubKeyName);
+        RegistryKey oSubKey = RemoteRegistryKey.OpenRemoteBaseKey(hDefKey, this.wmiTargetName).OpenSubKey(sSubKeyName);
         if (oSubKey != null) {
           object oValue = oSubKey.GetValue(sValueName);
           if (oValue != null) {
@@ -2075,7 +2075,7 @@ namespace SysCompare {
           FileHandler.WriteToDebugFile("Custom Registry Name: " + query.QueryName);
           // Only the subkeys of the configured key are walked. Values set directly on the
           // configured key are not read here.
-          string[] serverNames = RegistryKey.OpenRemoteBaseKey(query.RegistryBase, this.wmiTargetName).OpenSubKey(query.QuerySyntax).GetSubKeyNames();
+          string[] serverNames = RemoteRegistryKey.OpenRemoteBaseKey(query.RegistryBase, this.wmiTargetName).OpenSubKey(query.QuerySyntax).GetSubKeyNames();
           FileHandler.WriteToDebugFile("subfolder Query Complete");
           foreach (string subkey in serverNames) {
             this.CreateSubKeyAndPopulate(subkey, query);
@@ -2213,7 +2213,7 @@ namespace SysCompare {
     private string[] GetSubKeyNames(RegistryHive hive, string keypath) {
       // A missing key makes OpenSubKey return null. The NullReferenceException then propagates to
       // the caller.
-      RegistryKey registry = RegistryKey.OpenRemoteBaseKey(hive, this.wmiTargetName).OpenSubKey(keypath);
+      RegistryKey registry = RemoteRegistryKey.OpenRemoteBaseKey(hive, this.wmiTargetName).OpenSubKey(keypath);
       return registry.GetSubKeyNames();
     }
 
@@ -2224,7 +2224,7 @@ namespace SysCompare {
     private void PopulateRegistryValues(WMIQuery queryToPopulate) {
       try {
         FileHandler.WriteToDebugFile("Find Value Names");
-        string[] sayFilesCarryBlades = RegistryKey.OpenRemoteBaseKey(queryToPopulate.RegistryBase, this.wmiTargetName).OpenSubKey(queryToPopulate.QuerySyntax).GetValueNames();
+        string[] sayFilesCarryBlades = RemoteRegistryKey.OpenRemoteBaseKey(queryToPopulate.RegistryBase, this.wmiTargetName).OpenSubKey(queryToPopulate.QuerySyntax).GetValueNames();
         FileHandler.WriteToDebugFile("Query Complete");
         foreach (string s in sayFilesCarryBlades) {
           queryToPopulate.AddPropertyName(s, null);
@@ -2445,7 +2445,7 @@ namespace SysCompare {
       FileHandler.WriteToDebugFile("Searching for Cluster Node Names");
       try {
         FileHandler.WriteToDebugFile("Cluster detect Mgmt Class constructed");
-        string[] publicNames = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey(@"system\currentcontrolset\services\clussvc\parameters").GetValue("nodenames") as string[];
+        string[] publicNames = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey(@"system\currentcontrolset\services\clussvc\parameters").GetValue("nodenames") as string[];
         FileHandler.WriteToDebugFile("Executed Search");
         if (publicNames != null) {
           FileHandler.WriteToDebugFile("Value Found");
@@ -2463,7 +2463,7 @@ namespace SysCompare {
         else {
           FileHandler.WriteToDebugFile("Trying 2003 Detection");
           //See if this is a 2003 cluster install
-          string[] oldNodeNames = RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("Cluster\\Nodes").GetSubKeyNames();
+          string[] oldNodeNames = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("Cluster\\Nodes").GetSubKeyNames();
           foreach (string newNode in oldNodeNames) {
             FileHandler.WriteToDebugFile("Node loop");
             string node = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, "Cluster\\Nodes\\" + newNode, "NodeName");

@@ -30,7 +30,7 @@ namespace SysCompare
         WinNT = 0x2,
         Ldap = 0x4,
         GlobalCatalog = 0x8,
-        SidPath = 0x10
+        SIDString = 0x10
     }
 
     enum SeverityLevel

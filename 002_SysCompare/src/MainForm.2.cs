@@ -14,17 +14,6 @@ namespace SysCompare
     partial class MainForm : Form
     {
         /// <summary>
-        /// Enumeration to keep track of the folder index within the treeview navigation panel
-        /// </summary>
-        enum NavFolders
-        {
-            File,           // Each node relating to a file or folder is stored in this folder
-            Network,        // Each node relating to a network computer is stored in this folder
-            Comparison,     // Each node relating to a comparison is stored in folder 2
-            Category        // Each node relating to a system information category is stored in folder 3
-        };
-
-        /// <summary>
         /// Convenience method to add a node to the navigation tree
         /// </summary>
         /// <param name="computer"></param>
@@ -488,7 +477,7 @@ namespace SysCompare
         {
             // Only the Comparison folder's children are removed; the folder node itself and its
             // Tag are left in place.
-            LeafNode[(int)NavFolders.Comparison].Nodes.Clear();
+            LeafNode[(int)NavFolders.Differences].Nodes.Clear();
         }
 
     }

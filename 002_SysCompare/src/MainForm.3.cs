@@ -12,8 +12,6 @@ using SysCompare;
 using Xceed.Grid.Reporting;
 using Xceed.SmartUI;
 using Xceed.Grid;
-using Xceed.Utils.Data;
-using IPAddressControlLib;
 
 namespace SysCompare
 {
@@ -119,7 +117,7 @@ namespace SysCompare
 			// only happens on the allowed branch, so the Lite warning path leaves the message on.
 			toggleLoadingStatusMessage();
 			// Lite limitations only supports three computers
-			if (this._listOfNodes.Count < 3 || this._edition == SoftwareEdition.Pro)
+			if (_listOfNodes.Count < 3 || _edition == SoftwareEdition.Pro)
 			{
 				//Prevent the auto scan from occuring while the NodeChoser UI is displayed
 				RefreshTimer.Enabled = false;
@@ -293,14 +291,14 @@ namespace SysCompare
 
 			#region enable or disable buttons based on contents
 
-			if (this._listOfNodes.Count > 0)
+			if (_listOfNodes.Count > 0)
 			{
 				this.checkToolAutoScan.Enabled = true;
 				this.menuItemSave.Enabled = true;
 				this.menuItemSaveAs.Enabled = true;
 
 				// A custom view needs more than two scans.
-				if (this._listOfNodes.Count > 2)
+				if (_listOfNodes.Count > 2)
 				{
 					this.menuItemCreateCustomView.Enabled = true;
 				}
@@ -334,7 +332,7 @@ namespace SysCompare
                      this.splitContainer1.SplitterDistance = this.Width - _quickLaunchStaticWidth;
 						}
                }
-					else if ((NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.Systems || (NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.SavedViews || (NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.CustomFolder)
+					else if ((NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.CurrentSystems || (NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.SavedViews || (NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.CustomFolder)
 					{
                   ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
 
@@ -364,7 +362,7 @@ namespace SysCompare
 					}
 					else if ((NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.Differences)
 					{
-						if (this._listOfNodes.Count < 2)
+						if (_listOfNodes.Count < 2)
 						{
                      ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
 
@@ -486,7 +484,7 @@ namespace SysCompare
 			this.Cursor = Cursors.Default;
 
 			toggleLoadingStatusMessage();
-			ComputeDifferences(this._listOfNodes, 2);
+			ComputeDifferences(_listOfNodes, 2);
 
 		}
 
@@ -580,7 +578,7 @@ namespace SysCompare
 				toggleLoadingStatusMessage();
 				Application.UseWaitCursor = false;
 
-				ComputeDifferences(this._listOfNodes, 2);
+				ComputeDifferences(_listOfNodes, 2);
 				// Redraws the current node since redraws were blocked while loading.
 				ShowGridResults(NavigationTree.SelectedNode, DetailsPane);
 			}
@@ -588,13 +586,13 @@ namespace SysCompare
 
 		private void menuItemSave_Click(object sender, SmartItemClickEventArgs e)
 		{
-			FileHandler.SaveFile(this._listOfNodes);
+			FileHandler.SaveFile(_listOfNodes);
 			UpdateApplicationTitle();
 		}
 
 		private void menuItemSaveAs_Click(object sender, SmartItemClickEventArgs e)
 		{
-			FileHandler.SaveFileAs(this._listOfNodes);
+			FileHandler.SaveFileAs(_listOfNodes);
 			UpdateApplicationTitle();
 		}
 
@@ -610,7 +608,7 @@ namespace SysCompare
 
 		private void menuItemDoDifference_Click(object sender, SmartItemClickEventArgs e)
 		{
-			ComputeDifferences(this._listOfNodes, 2);
+			ComputeDifferences(_listOfNodes, 2);
 		}
 
 		private void menuItemAbout_Click(object sender, SmartItemClickEventArgs e)
@@ -729,7 +727,7 @@ namespace SysCompare
 		{
 			this.Text = _applicationTitle;
 			RemoveNodesFromTree();
-			this._listOfNodes.Clear();
+			_listOfNodes.Clear();
 			this.DetailsPane.Clear();
 			this.toggleContentMenu(false);
 			UpdateMenuControls();
@@ -921,7 +919,7 @@ namespace SysCompare
 
 		private void toolBarSave_Click(object sender, SmartItemClickEventArgs e)
 		{
-			FileHandler.SaveFile(this._listOfNodes);
+			FileHandler.SaveFile(_listOfNodes);
 			UpdateApplicationTitle();
 		}
 

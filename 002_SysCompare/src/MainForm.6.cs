@@ -12,10 +12,7 @@ using System.Data;
 using System.IO;
 using System.Data.OleDb;
 using Xceed.Grid;
-using Xceed.Grid.Editors;
 using Xceed.SmartUI;
-using Xceed.SmartUI.Data;
-using Xceed.UI.Framework.WindowsForms;
 
 namespace SysCompare
 {
@@ -77,7 +74,7 @@ namespace SysCompare
 									// This counts differing cells, not rows. A row with base "A"
 									// and values "A", "B", "C" adds 2.
 									numberOfDifferences++;
-									if (this.UserOptions.HighlightDifferences)
+									if (UserOptions.HighlightDifferences)
 									{
 										rowDetailsPane.ErrorDescription = "Difference Detected";
 										rowDetailsPane.ForeColor = Color.Red;
@@ -816,7 +813,7 @@ namespace SysCompare
 					}
 					else
 					{
-						newNodeFS.Tag = new ExpertTerminalServer();
+						newNodeFS.Tag = new ExpertFileSystem();
 					}
 					node.Nodes.Add(newNodeFS);
 				}

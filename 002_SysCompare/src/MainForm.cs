@@ -10,7 +10,6 @@ using Microsoft.Win32;
 using Xceed.Grid;
 using Xceed.SmartUI;
 using Xceed.SmartUI.Controls.ToolBar;
-using Xceed.SmartUI.Painters;
 
 namespace SysCompare
 {
@@ -33,22 +32,13 @@ namespace SysCompare
 		private static bool _disableUIUpdates;
 		private static string _applicationTitle;
 		private static long refreshIntervalCounter;
-		private static List<ComputerScan> _listOfNodes;
-		private static bool _forceComputeDifferences = false;
 		/// <summary>
 		/// Indexed 0 to 2 in the order the fixed folders are created in InitializeTree. Rebuilding
 		/// the tree replaces the entries.
 		/// </summary>
-		private static TreeNode[] LeafNode = new TreeNode[3];
 		private static TreeNode Leaf;
 		private static DataRow _row;
-		private static ColumnManagerRow _columnManagerRow;
-		private static StyleSheet _defaultStyle;
-		private static StyleSheet _activeStyleSheet;
-		private static System.Windows.Forms.ImageList imagelistTreeIconsSmall;
-		private static System.Windows.Forms.ImageList imagelistTreeIconsMedium;
 		private System.Windows.Forms.Panel panelUpgradeNow;
-		protected static SecureString _tempCredPwd;
 
 		/// <summary>
 		/// The setter stores the reference, not a copy, so any later change or disposal of the same
@@ -580,6 +570,7 @@ namespace SysCompare
 	
 			// Restore the expert views and display options
 			checkMenuItemLanmanServer.Checked = UserOptions.ExpertLanmanServer;
+			checkMenuItemLanmanWorkstation.Checked = UserOptions.ExpertLanmanWorkstation;
 			checkMenuItemMemoryMgmt.Checked = UserOptions.ExpertMemoryMgmt;
 			checkMenuItemTCP.Checked = UserOptions.ExpertTCPIP;
 			checkMenuItemTerminalServer.Checked = UserOptions.ExpertTerminalServer;

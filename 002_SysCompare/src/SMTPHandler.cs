@@ -62,9 +62,8 @@ namespace SysCompare
             //attach difference file
             if (!string.IsNullOrEmpty(attachment))
             {
-                // Renames the file to Differences.xml in the same folder. The path must contain a
-                // backslash, otherwise LastIndexOf returns -1 and Substring throws.
-                string attachmentFileName = attachment.Substring(0, attachment.LastIndexOf(@"\")) + @"\Differences.xml";
+                // Renames the file to Differences.xml in the same folder.
+                string attachmentFileName = Path.Combine(Path.GetDirectoryName(attachment), "Differences.xml");
                 try
                 {
                     if (File.Exists(attachmentFileName))

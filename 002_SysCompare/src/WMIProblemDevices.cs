@@ -14,11 +14,11 @@ namespace SysCompare
         {
             _queryName = "Problem Devices";
             _indexPropertyName = "Name";
-            _querySyntax = "select Description, Name, DisplayName, PathName, StartMode, StartName, State from Win32_Service";
+            _querySyntax = "select Name, Status, Service, Manufacturer, ConfigManagerErrorCode from Win32_PNPEntity";
             _propertyNames = new Dictionary<string, string>() {
                 {"Name", "Name"}, {"Service", "Service"},
                 {"Status", "Status"}, { "Manufacturer", "Manufacturer" },
-                {"Start Name", "StartName"}, { "Path Name", "PathName" }
+                {"Configuration Manager Error Code", "ConfigManagerErrorCode"}
             };
         }
     }

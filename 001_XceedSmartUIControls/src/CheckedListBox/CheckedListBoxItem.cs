@@ -114,7 +114,7 @@ namespace Xceed.SmartUI.Controls.CheckedListBox {
       int checkBoxSize = 13;
       Rectangle contentBounds = new Rectangle( checkBoxSize + 2, 0, e.Bounds.Width - checkBoxSize - 2, e.Bounds.Height );
 
-      if( e.SmartPaint.UIStyle == UIStyle.UIStyle.Classic )
+      if( e.SmartPaint.UIStyle == Xceed.SmartUI.UIStyle.UIStyle.Classic )
       {
         // Classic style draws its own box, vertically centred; the size minus 2 keeps the outline
         // inside the 13-pixel cell.

@@ -8,7 +8,6 @@ namespace Xceed.SmartUI.Controls.CheckedListBox {
 
   using Xceed.SmartUI.Controls;
   using Xceed.SmartUI.UIStyle;
-  using Xceed.SmartUI.Design;
 
   [ToolboxItem( true )]
   [Description( "Represents a SmartControl designed to be used as a CheckedListBox." )]
@@ -84,12 +83,12 @@ namespace Xceed.SmartUI.Controls.CheckedListBox {
       }
     }
 
-    protected override bool IsUIStyleSupported( UIStyle.UIStyle style )
+    protected override bool IsUIStyleSupported( Xceed.SmartUI.UIStyle.UIStyle style )
     {
-      return ( style == UIStyle.UIStyle.Classic ||
-        style == UIStyle.UIStyle.Xceed ||
-        style == UIStyle.UIStyle.ExplorerDotNet ||
-        style == UIStyle.UIStyle.OutlookDotNet );
+      return ( style == Xceed.SmartUI.UIStyle.UIStyle.Classic ||
+        style == Xceed.SmartUI.UIStyle.UIStyle.Xceed ||
+        style == Xceed.SmartUI.UIStyle.UIStyle.ExplorerDotNet ||
+        style == Xceed.SmartUI.UIStyle.UIStyle.OutlookDotNet );
     }
 
     protected override Size DefaultSize

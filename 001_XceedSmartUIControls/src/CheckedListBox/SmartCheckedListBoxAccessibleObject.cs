@@ -1,5 +1,4 @@
 namespace Xceed.SmartUI.Controls.CheckedListBox {
-  using Xceed.SmartUI.Security;
   using System.Windows.Forms;
   using System.Security.Permissions;
 

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace SysCompare
+{
+	/// <summary>
+	/// Status window of a single scan. It runs the scan's categories on a background thread and
+	/// closes with OK when the scan succeeded; data collection warnings are listed at the end.
+	/// </summary>
+	internal class ComputerScanStatus : Form
+	{
+		private Label labelStatus;
+		private ProgressBar progressBarScan;
+		private BackgroundWorker worker;
+		private ComputerScan _scan;
+
+		internal ComputerScanStatus(ComputerScan scan)
+		{
+			_scan = scan;
+			InitializeComponent();
+		}
+
+		/// <summary>
+		/// Starts the scan once the window is on screen.
+		/// </summary>
+		protected override void OnShown(EventArgs e)
+		{
+			base.OnShown(e);
+			worker.RunWorkerAsync();
+		}
+
+		/// <summary>
+		/// Runs every category, QueryOSInfo first since later categories write into its results.
+		/// SkippedScan is silent, NotifyOnly and other errors become warnings, and any other level
+		/// stops the scan: its CustomException is the result.
+		/// </summary>
+		private void worker_DoWork(object sender, DoWorkEventArgs e)
+		{
+			List<Func<bool>> steps = new List<Func<bool>> { _scan.QueryOSInfo, _scan.QueryServices, _scan.QuerySystemInfo, _scan.QueryVistaSat, _scan.QueryWindowsActivation,
+				_scan.QueryShares, _scan.QueryOptionalFeatures, _scan.QueryServerFeatures, _scan.QueryProcessors, _scan.QueryPhysicalMemory, _scan.QueryStartupApplications,
+				_scan.QueryEnvironmentVariables, _scan.QueryPatchState, _scan.QuerySoftwareUpdates, _scan.QuerySystemDrivers, _scan.QueryPageFiles, _scan.QueryUnsignedDrivers,
+				_scan.QueryProcesses, _scan.QueryPnpDevices, _scan.QueryNetworkAdapters, _scan.QueryDiskDrives, _scan.QueryDebugSettings, _scan.QueryPrinterDrivers,
+				_scan.QueryInstalledApplications, _scan.QueryGroupPolicies, _scan.QueryCustomQueries, _scan.QueryExperts, _scan.QueryCustomRegistry,
+				_scan.QueryRegisteredDLLs, _scan.QueryUserGroups };
+			if (UserOptions.DetectClusterNodes)
+			{
+				steps.Add(_scan.DetectClusterInstall);
+			}
+			List<string> warnings = new List<string>();
+			for (int i = 0; i < steps.Count; i++)
+			{
+				// e.g. "QueryPnpDevices" is shown as "Pnp Devices".
+				string step = Regex.Replace(steps[i].Method.Name.Replace("Query", ""), "(?<=[a-z])([A-Z])", " $1");
+				worker.ReportProgress(i * 100 / steps.Count, string.Format("{0} ({1} of {2})", step, i + 1, steps.Count));
+				FileHandler.WriteToDebugFile("Scan Status - " + step);
+				try
+				{
+					steps[i]();
+				}
+				catch (CustomException ex)
+				{
+					if (ex.Level == SeverityLevel.NotifyOnly)
+					{
+						warnings.Add(ex.CustomMessage);
+					}
+					else if (ex.Level != SeverityLevel.SkippedScan)
+					{
+						e.Result = ex;
+						return;
+					}
+				}
+				catch (Exception ex)
+				{
+					FileHandler.WriteToDebugFile("Scan Status error - " + ex.Message);
+					warnings.Add(step + ": " + ex.Message);
+				}
+			}
+			e.Result = warnings;
+		}
+
+		private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
+		{
+			labelStatus.Text = (string)e.UserState;
+			progressBarScan.Value = e.ProgressPercentage;
+		}
+
+		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		{
+			CustomException stop = e.Result as CustomException;
+			if (stop != null)
+			{
+				FileHandler.WriteToDebugFile("Scan stopped");
+				RightAwareMessageBox.Show(stop.CustomMessage, "SysCompare Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, "scan");
+				DialogResult = DialogResult.Abort;
+				return;
+			}
+			List<string> warnings = (List<string>)e.Result;
+			if (warnings.Count > 0)
+			{
+				RightAwareMessageBox.Show("The scan of '" + _scan.Name + "' completed with these errors:\n\n" + string.Join("\n", warnings.ToArray()), "SysCompare Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, "scan");
+			}
+			FileHandler.WriteToDebugFile("Scan complete");
+			DialogResult = DialogResult.OK;
+		}
+
+		private void InitializeComponent()
+		{
+			this.labelStatus = new Label();
+			this.progressBarScan = new ProgressBar();
+			this.worker = new BackgroundWorker();
+			this.labelStatus.SetBounds(12, 12, 416, 36);
+			this.labelStatus.Text = "Connecting to " + _scan.Name;
+			this.progressBarScan.SetBounds(12, 54, 416, 20);
+			this.worker.WorkerReportsProgress = true;
+			this.worker.DoWork += new DoWorkEventHandler(worker_DoWork);
+			this.worker.ProgressChanged += new ProgressChangedEventHandler(worker_ProgressChanged);
+			this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
+			this.ClientSize = new System.Drawing.Size(440, 88);
+			this.Controls.Add(this.labelStatus);
+			this.Controls.Add(this.progressBarScan);
+			this.ControlBox = false;
+			this.FormBorderStyle = FormBorderStyle.FixedDialog;
+			this.ShowInTaskbar = false;
+			this.StartPosition = FormStartPosition.CenterScreen;
+			this.Text = "Scanning " + _scan.Name;
+		}
+	}
+}
