@@ -28,8 +28,9 @@ namespace SmartUIExample
       Panel message = new Panel( "Ready" );
       message.BackColor = Color.LightYellow;
       message.BorderColor = Color.SteelBlue;
-      statusBar.Items.AddRange( new object[] { message, new CapsStatePanel(), new NumStatePanel(), new InsStatePanel(), new DateTimePanel() } );
-      ( (DateTimePanel)statusBar.Items[ 4 ] ).Format = "T";
+      DateTimePanel time = new DateTimePanel();
+      time.Format = "T";
+      statusBar.Items.AddRange( new object[] { message, new CapsStatePanel(), new NumStatePanel(), new InsStatePanel(), time } );
       SmartItemClickEventHandler show = delegate( object sender, SmartItemClickEventArgs e ) { message.Text = ( (SmartItem)sender ).Text; };
 
       SmartOutlookShortcutBar shortcutBar = new SmartOutlookShortcutBar();

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
+using System.Threading;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 
@@ -14,7 +14,6 @@ namespace SysCompare
 	{
 		private Label labelStatus;
 		private ProgressBar progressBarScan;
-		private BackgroundWorker worker;
 		private ComputerScan _scan;
 
 		internal ComputerScanStatus(ComputerScan scan)
@@ -29,15 +28,15 @@ namespace SysCompare
 		protected override void OnShown(EventArgs e)
 		{
 			base.OnShown(e);
-			worker.RunWorkerAsync();
+			new Thread(Scan) { IsBackground = true }.Start();
 		}
 
 		/// <summary>
 		/// Runs every category, QueryOSInfo first since later categories write into its results.
 		/// SkippedScan is silent, NotifyOnly and other errors become warnings, and any other level
-		/// stops the scan: its CustomException is the result.
+		/// stops the scan. Runs on its own thread; the window is updated through BeginInvoke.
 		/// </summary>
-		private void worker_DoWork(object sender, DoWorkEventArgs e)
+		private void Scan()
 		{
 			List<Func<bool>> steps = new List<Func<bool>> { _scan.QueryOSInfo, _scan.QueryServices, _scan.QuerySystemInfo, _scan.QueryVistaSat, _scan.QueryWindowsActivation,
 				_scan.QueryShares, _scan.QueryOptionalFeatures, _scan.QueryServerFeatures, _scan.QueryProcessors, _scan.QueryPhysicalMemory, _scan.QueryStartupApplications,
@@ -54,7 +53,13 @@ namespace SysCompare
 			{
 				// e.g. "QueryPnpDevices" is shown as "Pnp Devices".
 				string step = Regex.Replace(steps[i].Method.Name.Replace("Query", ""), "(?<=[a-z])([A-Z])", " $1");
-				worker.ReportProgress(i * 100 / steps.Count, string.Format("{0} ({1} of {2})", step, i + 1, steps.Count));
+				string text = string.Format("{0} ({1} of {2})", step, i + 1, steps.Count);
+				int percent = i * 100 / steps.Count;
+				BeginInvoke(new Action(() =>
+				{
+					labelStatus.Text = text;
+					progressBarScan.Value = percent;
+				}));
 				FileHandler.WriteToDebugFile("Scan Status - " + step);
 				try
 				{
@@ -68,7 +73,7 @@ namespace SysCompare
 					}
 					else if (ex.Level != SeverityLevel.SkippedScan)
 					{
-						e.Result = ex;
+						BeginInvoke(new Action(() => Stop(ex)));
 						return;
 					}
 				}
@@ -78,26 +83,24 @@ namespace SysCompare
 					warnings.Add(step + ": " + ex.Message);
 				}
 			}
-			e.Result = warnings;
+			BeginInvoke(new Action(() => Done(warnings)));
 		}
 
-		private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
+		/// <summary>
+		/// Shows why the scan stopped and closes with Abort.
+		/// </summary>
+		private void Stop(CustomException stop)
 		{
-			labelStatus.Text = (string)e.UserState;
-			progressBarScan.Value = e.ProgressPercentage;
+			FileHandler.WriteToDebugFile("Scan stopped");
+			RightAwareMessageBox.Show(stop.CustomMessage, "SysCompare Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, "scan");
+			DialogResult = DialogResult.Abort;
 		}
 
-		private void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+		/// <summary>
+		/// Lists the warnings, if any, and closes with OK.
+		/// </summary>
+		private void Done(List<string> warnings)
 		{
-			CustomException stop = e.Result as CustomException;
-			if (stop != null)
-			{
-				FileHandler.WriteToDebugFile("Scan stopped");
-				RightAwareMessageBox.Show(stop.CustomMessage, "SysCompare Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, "scan");
-				DialogResult = DialogResult.Abort;
-				return;
-			}
-			List<string> warnings = (List<string>)e.Result;
 			if (warnings.Count > 0)
 			{
 				RightAwareMessageBox.Show("The scan of '" + _scan.Name + "' completed with these errors:\n\n" + string.Join("\n", warnings.ToArray()), "SysCompare Warning", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, "scan");
@@ -110,14 +113,9 @@ namespace SysCompare
 		{
 			this.labelStatus = new Label();
 			this.progressBarScan = new ProgressBar();
-			this.worker = new BackgroundWorker();
 			this.labelStatus.SetBounds(12, 12, 416, 36);
 			this.labelStatus.Text = "Connecting to " + _scan.Name;
 			this.progressBarScan.SetBounds(12, 54, 416, 20);
-			this.worker.WorkerReportsProgress = true;
-			this.worker.DoWork += new DoWorkEventHandler(worker_DoWork);
-			this.worker.ProgressChanged += new ProgressChangedEventHandler(worker_ProgressChanged);
-			this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(worker_RunWorkerCompleted);
 			this.ClientSize = new System.Drawing.Size(440, 88);
 			this.Controls.Add(this.labelStatus);
 			this.Controls.Add(this.progressBarScan);

@@ -213,6 +213,9 @@ namespace SysCompare
 			return fileName;
 		}
 
+		/// <summary>
+		/// One text cell, with a style of the workbook's Styles when given.
+		/// </summary>
 		private static void WriteCell(XmlWriter writer, object value, string style)
 		{
 			writer.WriteStartElement("", "Cell", SS);
@@ -277,6 +280,9 @@ namespace SysCompare
 			}
 		}
 
+		/// <summary>
+		/// A named cell style that sets one font attribute.
+		/// </summary>
 		private static void WriteStyle(XmlWriter writer, string id, string fontAttribute, string value)
 		{
 			writer.WriteStartElement("", "Style", SS);

@@ -71,6 +71,9 @@ namespace SysCompare
 			return array;
 		}
 
+		/// <summary>
+		/// Frees an array made by ToArray, with the strings its structs hold.
+		/// </summary>
 		private static void Free<T>(IntPtr array, int count)
 		{
 			if (array == IntPtr.Zero)
@@ -84,6 +87,9 @@ namespace SysCompare
 		[DllImport("mapi32.dll", CharSet = CharSet.Ansi)]
 		private static extern int MAPISendMail(IntPtr session, IntPtr uiParam, MapiMessage message, int flags, int reserved);
 
+		/// <summary>
+		/// Simple MAPI's message, recipient and file structs as mapi32 takes them.
+		/// </summary>
 		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
 		private class MapiMessage
 		{

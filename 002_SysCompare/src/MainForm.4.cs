@@ -188,10 +188,12 @@ namespace SysCompare
 					{
 						// Old nodes are replaced only in folders other than saved views, so saved
 						// views keep their earlier scan next to the new one.
-						foreach (TreeNode removeMe in selectedNodes)
+						// Removing a node changes the selection and the folder's nodes, so both are read first.
+						bool replace = (NavigationTree.SelectedNode.Tag is NavFolders) &&
+							((NavFolders)NavigationTree.SelectedNode.Tag != NavFolders.SavedViews);
+						foreach (TreeNode removeMe in new ArrayList(selectedNodes))
 						{
-							if ((NavigationTree.SelectedNode.Tag is NavFolders) &&
-								((NavFolders)NavigationTree.SelectedNode.Tag != NavFolders.SavedViews))
+							if (replace)
 							{
 								removeSpecificNode(removeMe);
 							}

@@ -28,7 +28,7 @@ namespace Tests.SmartUI
       } );
     }
 
-    // The brightness of the darkest pixel in a panel: its text's.
+    // The brightness of the darkest pixel in a panel, its text or frame.
     private static float Darkest( SmartStatusBar bar, Panel panel )
     {
       return Pixels( bar, panel ).Min( argb => Color.FromArgb( argb ).GetBrightness() );

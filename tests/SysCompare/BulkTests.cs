@@ -46,13 +46,17 @@ namespace Tests.SysCompare
 		public void Dispose()
 		{
 			Ui.CloseAll();
-			MainForm.Edition = SoftwareEdition.Lite;
+			Ui.Run(() => MainForm.Edition = SoftwareEdition.Lite);
 			UserOptions.DetectClusterNodes = false;
 		}
 
+		/// <summary>
+		/// The edition is set on the window thread: MainForm's static fields create controls, and
+		/// Mono loses BackgroundWorker events when the first of them is made on another thread.
+		/// </summary>
 		MainForm StartPro()
 		{
-			MainForm.Edition = SoftwareEdition.Pro;
+			Ui.Run(() => MainForm.Edition = SoftwareEdition.Pro);
 			return form = Ui.Start();
 		}
 
@@ -68,7 +72,6 @@ namespace Tests.SysCompare
 		{
 			for (int i = 0; i < 200 && !Ui.Run(done); i++)
 				Thread.Sleep(100);
-			Console.WriteLine("UNTIL " + Ui.Run(done) + " " + string.Join(",", Current()) + " forms: " + string.Join("|", Ui.Run(() => Application.OpenForms.Cast<Form>().Where(f => f.Visible).Select(f => f.Text).ToArray())));
 			Assert.True(Ui.Run(done));
 		}
 
@@ -168,15 +171,14 @@ namespace Tests.SysCompare
 		[Fact]
 		public void ClusterNodesInTheRegistryStartABulkScanOfThem()
 		{
-			UserOptions.DetectClusterNodes = Environment.GetEnvironmentVariable("CL") == "1";
+			UserOptions.DetectClusterNodes = true;
 			StartPro();
-			if (Environment.GetEnvironmentVariable("EXP") == "1") { Later(() => Console.WriteLine("NEWQUERY " + new ComputerScan("SRV02", null, null).NewQuery())); Thread.Sleep(8000); Console.WriteLine("CTXNOW " + Ui.Run(() => System.Threading.SynchronizationContext.Current.GetType().Name)); }
 			Later(() => Ui.Get<Button>(form, "buttonAddServer").PerformClick());
 			Form chooser = Ui.WaitFor("Select Computer to Scan");
 			Ui.Run(() => Ui.Get<ComboBox>(chooser, "nodeName").Text = "SRV01");
+			Ui.Run(() => Ui.Get<TextBox>(chooser, "accountName").Text = "");
 			Ui.Run(() => Ui.Get<RadioButton>(chooser, "networkNodeButton").Checked = true);
 			Ui.Run(() => Ui.Get<Button>(chooser, "buttonOk").PerformClick());
-			Thread.Sleep(5000); Console.WriteLine("CTX " + Ui.Run(() => System.Threading.SynchronizationContext.Current == null ? "null" : System.Threading.SynchronizationContext.Current.GetType().Name)); Console.WriteLine("BUSY " + Ui.Run(() => { Form st = Application.OpenForms.Cast<Form>().First(f => f.Text == "Scanning SRV01"); var w = Ui.Get<System.ComponentModel.BackgroundWorker>(st, "worker"); return w.IsBusy + " " + Ui.Get<Label>(st, "labelStatus").Text; })); Until(() => false);
 			Form bulk = Ui.WaitFor("Bulk Scan Status");
 			Assert.Equal(new[] { "SRV01", "SRV02" }, BulkRows(bulk).Select(r => r.Item1));
 			Ok(bulk);

@@ -36,16 +36,18 @@ namespace Xceed.SmartUI.Collections
 
     public int Add( SmartItem item )
     {
-      item.ContainingCollection = this;
-      m_items.Add( item );
-      this.LayoutChanged();
+      this.AddRange( new object[] { item } );
       return m_items.Count - 1;
     }
 
     public void AddRange( object[] items )
     {
       foreach( SmartItem item in items )
-        this.Add( item );
+      {
+        item.ContainingCollection = this;
+        m_items.Add( item );
+      }
+      this.LayoutChanged();
     }
 
     public IEnumerator GetEnumerator()

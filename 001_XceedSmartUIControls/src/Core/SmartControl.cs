@@ -225,6 +225,9 @@ namespace Xceed.SmartUI
         this.SelectedItem = item;
     }
 
+    // The items' ideal sizes while a layout runs.
+    internal Dictionary<SmartItem, Size> IdealSizes { get; private set; }
+
     internal Rectangle ItemsArea
     {
       get { return m_itemsArea; }
@@ -295,6 +298,7 @@ namespace Xceed.SmartUI
       bool vertical = this.Items.VerticalScrollBarVisibility == ScrollBarVisibility.Visible;
       Size content = Size.Empty;
 
+      this.IdealSizes = new Dictionary<SmartItem, Size>();
       for( int pass = 0; pass < 3; pass++ )
       {
         UIStyle.Margins innerMargins = this.Items.InnerMargins;
@@ -320,6 +324,7 @@ namespace Xceed.SmartUI
         horizontal = needHorizontal;
         vertical = needVertical;
       }
+      this.IdealSizes = null;
 
       this.SuspendLayout();
       m_hScrollBar.Bounds = new Rectangle( inner.X, inner.Bottom - m_hScrollBar.Height,

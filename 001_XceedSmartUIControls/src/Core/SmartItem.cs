@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -180,15 +181,26 @@ namespace Xceed.SmartUI
       get { return this.HasImage ? this.ParentSmartControl.ItemsImageList.ImageSize : Size.Empty; }
     }
 
+    /// <summary>
+    /// CalculateSize in the control's font; measured once per layout.
+    /// </summary>
     public Size IdealSize
     {
       get
       {
         SmartControl control = this.ParentSmartControl;
+        Dictionary<SmartItem, Size> sizes = ( control == null ) ? null : control.IdealSizes;
+        Size size;
+        if( sizes != null && sizes.TryGetValue( this, out size ) )
+          return size;
+
         using( Bitmap bitmap = new Bitmap( 1, 1 ) )
         using( Graphics graphics = Graphics.FromImage( bitmap ) )
         using( StringFormat format = SmartPaint.CreateStringFormat() )
-          return this.CalculateSize( graphics, ( control == null ) ? Control.DefaultFont : control.Font, format );
+          size = this.CalculateSize( graphics, ( control == null ) ? Control.DefaultFont : control.Font, format );
+        if( sizes != null )
+          sizes[ this ] = size;
+        return size;
       }
     }
 

@@ -15,7 +15,7 @@ namespace Xceed.SmartUI.Controls.MenuBar
   {
     private static List<MenuPopup> s_open = new List<MenuPopup>();
     private SmartItem m_owner;
-    private Form m_form = new Form();
+    private Form m_form = new MenuForm();
 
     private MenuPopup( SmartItem owner )
     {
@@ -57,8 +57,8 @@ namespace Xceed.SmartUI.Controls.MenuBar
       Size size = new Size( 4, 4 );
       foreach( SmartItem item in menu.AllItems() )
       {
-        if( item.IsVisible )
-          size = new Size( Math.Max( size.Width, item.IdealSize.Width + 4 ), size.Height + item.IdealSize.Height );
+        Size ideal = item.IsVisible ? item.IdealSize : Size.Empty;
+        size = new Size( Math.Max( size.Width, ideal.Width + 4 ), size.Height + ideal.Height );
       }
       menu.m_form.Bounds = new Rectangle( ( level == 0 ) ? new Point( bounds.Left, bounds.Bottom ) : new Point( bounds.Right, bounds.Top ), size );
       menu.m_form.Owner = host.FindForm();
@@ -161,6 +161,15 @@ namespace Xceed.SmartUI.Controls.MenuBar
       }
       m_owner = null;
       base.Dispose( disposing );
+    }
+
+    // The window of a menu leaves the active window active.
+    private class MenuForm : Form
+    {
+      protected override bool ShowWithoutActivation
+      {
+        get { return true; }
+      }
     }
 
     private class ColumnLayout : SmartLayout

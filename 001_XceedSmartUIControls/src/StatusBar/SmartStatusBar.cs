@@ -58,6 +58,9 @@ namespace Xceed.SmartUI.Controls.StatusBar
 
         if( last != null && x < ContainerSize.Width )
           SetSmartItemBounds( last, new Rectangle( last.Bounds.X, 0, ContainerSize.Width - last.Bounds.X, last.Bounds.Height ) );
+
+        // The bar never scrolls: panels past its width are cut off.
+        SetSizeForDrawingSmartItems( ContainerSize );
       }
     }
   }
