@@ -24,9 +24,13 @@ namespace Tests.SysCompare
 
 		public ScanTests()
 		{
-			// A new program starts with no scans and the pane updating.
-			MainForm.ArrayOfNodes.Clear();
-			Loading = false;
+			// A new program starts with no scans and the pane updating. MainForm's statics are
+			// touched on the window thread only, as their controls must be made there.
+			Ui.Run(() =>
+			{
+				MainForm.ArrayOfNodes.Clear();
+				Loading = false;
+			});
 			form = Ui.Start();
 			tree = Ui.Get<TreeView>(form, "NavigationTree");
 			grid = Ui.Get<GridControl>(form, "DetailsPane");
@@ -34,7 +38,7 @@ namespace Tests.SysCompare
 
 		public void Dispose()
 		{
-			MainForm.Edition = SoftwareEdition.Lite;
+			Ui.Run(() => MainForm.Edition = SoftwareEdition.Lite);
 			Ui.CloseAll();
 		}
 
@@ -170,7 +174,10 @@ namespace Tests.SysCompare
 		public void ScanSrv01WithItsAccountAndRefuseAWrongPasswordOrName()
 		{
 			ScanAndWait("SRV01", "Srv01-pass");
-			Assert.Equal("SRV01", Ui.Run(() => MainForm.ArrayOfNodes[0].OSInfo.MachineName));
+			ComputerScan srv01 = Ui.Run(() => MainForm.ArrayOfNodes[0]);
+			Assert.Equal("SRV01", srv01.OSInfo.MachineName);
+			// Native and WOW64 applications share one "URL Info About" column.
+			Assert.Contains("http://www.7-zip.org/", srv01.InstalledApplications.ArrayOfResults.Cast<Dictionary<string, string>>().Select(r => r["URL Info About"]));
 			Scan("SRV01", "wrong");
 			Assert.Contains("'SRV01' responded that your account has insufficient rights", Error());
 			Scan("NOSUCH", "x");
@@ -206,7 +213,8 @@ namespace Tests.SysCompare
 			Assert.Equal(Color.Red, Ui.Run(() => grid.DataRows.First(r => (string)r.Cells[0].Value == "Machine Name").ForeColor));
 			Assert.Equal("LiteLimitTab", Select(Find(differences, "System Patches")));
 
-			MainForm.Edition = SoftwareEdition.Pro;
+			Ui.Run(() => MainForm.Edition = SoftwareEdition.Pro);
+			// Selected again, by way of another node.
 			Select(Find(differences, "Memory"));
 			Assert.Equal("GridTab", Select(Find(differences, "System Patches")));
 			Cell kb = Ui.Run(() => grid.DataRows.SelectMany(r => r.Cells).First(c => "KB976902".Equals(c.Value)));
@@ -220,6 +228,7 @@ namespace Tests.SysCompare
 			ScanAndWait();
 			ScanAndWait("SRV01", "Srv01-pass");
 			ScanAndWait("SRV02", "Srv02-pass");
+			Assert.Equal("Device drivers are not installed", Ui.Run(() => ((Dictionary<string, string>)MainForm.ArrayOfNodes[2].ProblemDevices.ArrayOfResults[0])["Configuration Manager Error Code"]));
 			Click("toolBarAddNode");
 			Assert.StartsWith("SysCompare Lite is limited to comparing up to three computers.", Error("SysCompare Lite Warning"));
 			Assert.Equal(3, Scans);
@@ -302,7 +311,7 @@ namespace Tests.SysCompare
 				Assert.Empty(view.PropertyNames);
 
 				// Behind the licence check: a Pro scan fills the expert views.
-				MainForm.Edition = SoftwareEdition.Pro;
+				Ui.Run(() => MainForm.Edition = SoftwareEdition.Pro);
 				ScanAndWait("SRV02", "Srv02-pass");
 				experts = Find(Ui.Run(() => Folder(0).Nodes[1]), "Registry Experts");
 				Assert.Equal("GridTab", Select(Find(experts, "File System")));
