@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Text.RegularExpressions;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -69,55 +68,6 @@ namespace SysCompare
 			}
 		}
 
-		/// <summary>
-		/// Runs every scan category of a computer, QueryOSInfo first since later categories write
-		/// into its results, and reports each step to progress (percent done, text). SkippedScan is
-		/// silent, NotifyOnly and other errors are returned as warnings, and any other level stops
-		/// the scan: its CustomException is thrown.
-		/// </summary>
-		internal static List<string> RunQueries(ComputerScan scan, Action<int, string> progress)
-		{
-			List<Func<bool>> steps = new List<Func<bool>> { scan.QueryOSInfo, scan.QueryServices, scan.QuerySystemInfo, scan.QueryVistaSat, scan.QueryWindowsActivation,
-				scan.QueryShares, scan.QueryOptionalFeatures, scan.QueryServerFeatures, scan.QueryProcessors, scan.QueryPhysicalMemory, scan.QueryStartupApplications,
-				scan.QueryEnvironmentVariables, scan.QueryPatchState, scan.QuerySoftwareUpdates, scan.QuerySystemDrivers, scan.QueryPageFiles, scan.QueryUnsignedDrivers,
-				scan.QueryProcesses, scan.QueryPnpDevices, scan.QueryNetworkAdapters, scan.QueryDiskDrives, scan.QueryDebugSettings, scan.QueryPrinterDrivers,
-				scan.QueryInstalledApplications, scan.QueryGroupPolicies, scan.QueryCustomQueries, scan.QueryExperts, scan.QueryCustomRegistry,
-				scan.QueryRegisteredDLLs, scan.QueryUserGroups };
-			if (UserOptions.DetectClusterNodes)
-			{
-				steps.Add(scan.DetectClusterInstall);
-			}
-			List<string> warnings = new List<string>();
-			for (int i = 0; i < steps.Count; i++)
-			{
-				// e.g. "QueryPnpDevices" is shown as "Pnp Devices".
-				string step = Regex.Replace(steps[i].Method.Name.Replace("Query", ""), "(?<=[a-z])([A-Z])", " $1");
-				progress(i * 100 / steps.Count, string.Format("{0} ({1} of {2})", step, i + 1, steps.Count));
-				FileHandler.WriteToDebugFile("Scan Status - " + scan.Name + " - " + step);
-				try
-				{
-					steps[i]();
-				}
-				catch (CustomException ex)
-				{
-					if (ex.Level == SeverityLevel.NotifyOnly)
-					{
-						warnings.Add(ex.CustomMessage);
-					}
-					else if (ex.Level != SeverityLevel.SkippedScan)
-					{
-						throw;
-					}
-				}
-				catch (Exception ex)
-				{
-					FileHandler.WriteToDebugFile("Scan Status error - " + ex.Message);
-					warnings.Add(step + ": " + ex.Message);
-				}
-			}
-			return warnings;
-		}
-
 		protected override void OnShown(EventArgs e)
 		{
 			base.OnShown(e);
@@ -161,7 +111,7 @@ namespace SysCompare
 				ComputerScan scan = new ComputerScan(target.ComputerName, target.UserName, target.Password);
 				try
 				{
-					List<string> warnings = RunQueries(scan, delegate(int percent, string step) { _percents[i] = percent; _details[i] = step; });
+					List<string> warnings = ComputerScanStatus.RunQueries(scan, delegate(int percent, string step) { _percents[i] = percent; _details[i] = step; });
 					_details[i] = (warnings.Count == 0) ? "Scan complete" : "Scan complete with errors: " + string.Join(" ", warnings.ToArray());
 					_scans[i] = scan;
 				}

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 
 namespace SysCompare
@@ -32,35 +32,30 @@ namespace SysCompare
 		}
 
 		/// <summary>
-		/// Runs every category, QueryOSInfo first since later categories write into its results.
-		/// SkippedScan is silent, NotifyOnly and other errors become warnings, and any other level
-		/// stops the scan. Runs on its own thread; the window is updated through BeginInvoke.
+		/// Runs every scan category of a computer, QueryOSInfo first since later categories write
+		/// into its results, and reports each step to progress (percent done, text). SkippedScan is
+		/// silent, NotifyOnly and other errors are returned as warnings, and any other level stops
+		/// the scan: its CustomException is thrown.
 		/// </summary>
-		private void Scan()
+		internal static List<string> RunQueries(ComputerScan scan, Action<int, string> progress)
 		{
-			List<Func<bool>> steps = new List<Func<bool>> { _scan.QueryOSInfo, _scan.QueryServices, _scan.QuerySystemInfo, _scan.QueryVistaSat, _scan.QueryWindowsActivation,
-				_scan.QueryShares, _scan.QueryOptionalFeatures, _scan.QueryServerFeatures, _scan.QueryProcessors, _scan.QueryPhysicalMemory, _scan.QueryStartupApplications,
-				_scan.QueryEnvironmentVariables, _scan.QueryPatchState, _scan.QuerySoftwareUpdates, _scan.QuerySystemDrivers, _scan.QueryPageFiles, _scan.QueryUnsignedDrivers,
-				_scan.QueryProcesses, _scan.QueryPnpDevices, _scan.QueryNetworkAdapters, _scan.QueryDiskDrives, _scan.QueryDebugSettings, _scan.QueryPrinterDrivers,
-				_scan.QueryInstalledApplications, _scan.QueryGroupPolicies, _scan.QueryCustomQueries, _scan.QueryExperts, _scan.QueryCustomRegistry,
-				_scan.QueryRegisteredDLLs, _scan.QueryUserGroups };
+			List<Func<bool>> steps = new List<Func<bool>> { scan.QueryOSInfo, scan.QueryServices, scan.QuerySystemInfo, scan.QueryVistaSat, scan.QueryWindowsActivation,
+				scan.QueryShares, scan.QueryOptionalFeatures, scan.QueryServerFeatures, scan.QueryProcessors, scan.QueryPhysicalMemory, scan.QueryStartupApplications,
+				scan.QueryEnvironmentVariables, scan.QueryPatchState, scan.QuerySoftwareUpdates, scan.QuerySystemDrivers, scan.QueryPageFiles, scan.QueryUnsignedDrivers,
+				scan.QueryProcesses, scan.QueryPnpDevices, scan.QueryNetworkAdapters, scan.QueryDiskDrives, scan.QueryDebugSettings, scan.QueryPrinterDrivers,
+				scan.QueryInstalledApplications, scan.QueryGroupPolicies, scan.QueryCustomQueries, scan.QueryExperts, scan.QueryCustomRegistry,
+				scan.QueryRegisteredDLLs, scan.QueryUserGroups };
 			if (UserOptions.DetectClusterNodes)
 			{
-				steps.Add(_scan.DetectClusterInstall);
+				steps.Add(scan.DetectClusterInstall);
 			}
 			List<string> warnings = new List<string>();
 			for (int i = 0; i < steps.Count; i++)
 			{
 				// e.g. "QueryPnpDevices" is shown as "Pnp Devices".
 				string step = Regex.Replace(steps[i].Method.Name.Replace("Query", ""), "(?<=[a-z])([A-Z])", " $1");
-				string text = string.Format("{0} ({1} of {2})", step, i + 1, steps.Count);
-				int percent = i * 100 / steps.Count;
-				BeginInvoke(new Action(() =>
-				{
-					labelStatus.Text = text;
-					progressBarScan.Value = percent;
-				}));
-				FileHandler.WriteToDebugFile("Scan Status - " + step);
+				progress(i * 100 / steps.Count, string.Format("{0} ({1} of {2})", step, i + 1, steps.Count));
+				FileHandler.WriteToDebugFile("Scan Status - " + scan.Name + " - " + step);
 				try
 				{
 					steps[i]();
@@ -73,8 +68,7 @@ namespace SysCompare
 					}
 					else if (ex.Level != SeverityLevel.SkippedScan)
 					{
-						BeginInvoke(new Action(() => Stop(ex)));
-						return;
+						throw;
 					}
 				}
 				catch (Exception ex)
@@ -82,6 +76,31 @@ namespace SysCompare
 					FileHandler.WriteToDebugFile("Scan Status error - " + ex.Message);
 					warnings.Add(step + ": " + ex.Message);
 				}
+			}
+			return warnings;
+		}
+
+		/// <summary>
+		/// Runs the scan on its own thread; the window is updated through BeginInvoke.
+		/// </summary>
+		private void Scan()
+		{
+			List<string> warnings;
+			try
+			{
+				warnings = RunQueries(_scan, delegate(int percent, string text)
+				{
+					BeginInvoke(new Action(() =>
+					{
+						labelStatus.Text = text;
+						progressBarScan.Value = percent;
+					}));
+				});
+			}
+			catch (CustomException ex)
+			{
+				BeginInvoke(new Action(() => Stop(ex)));
+				return;
 			}
 			BeginInvoke(new Action(() => Done(warnings)));
 		}

@@ -113,8 +113,7 @@ namespace SysCompare
 			FileHandler.WriteToDebugFile("Starting One off Scan");
 			FileHandler.WriteToDebugFile("Version - " + String.Format(CultureInfo.CurrentCulture, "Version {0}, Build ({1})", Assembly.GetExecutingAssembly().GetName().Version.ToString().Substring(0, Assembly.GetExecutingAssembly().GetName().Version.ToString().LastIndexOf(".")), Assembly.GetExecutingAssembly().GetName().Version.ToString().Substring(Assembly.GetExecutingAssembly().GetName().Version.ToString().LastIndexOf(".") + 1)));
 
-			// Turns the loading message on; the matching call near the end turns it off, and it
-			// only happens on the allowed branch, so the Lite warning path leaves the message on.
+			// Turns the loading message on; each branch below turns it off again.
 			toggleLoadingStatusMessage();
 			// Lite limitations only supports three computers
 			if (_listOfNodes.Count < 3 || _edition == SoftwareEdition.Pro)
@@ -193,6 +192,7 @@ namespace SysCompare
 			{
 				//If it's Lite, show this message.
 				RightAwareMessageBox.Show("SysCompare Lite is limited to comparing up to three computers. Licensed copies of SysCompare Pro can compare and unlimited number of computers. Please visit our website for information about SysCompare Pro at http://www.vendor.example.", "SysCompare Lite Warning", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1, "lite");
+				toggleLoadingStatusMessage();
 			}
 		}
 

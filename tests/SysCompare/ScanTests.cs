@@ -232,6 +232,8 @@ namespace Tests.SysCompare
 			Click("toolBarAddNode");
 			Assert.StartsWith("SysCompare Lite is limited to comparing up to three computers.", Error("SysCompare Lite Warning"));
 			Assert.Equal(3, Scans);
+			// The loading message is off again, so the tree still shows what is selected.
+			Until(() => !Loading);
 		}
 
 		[Fact]
