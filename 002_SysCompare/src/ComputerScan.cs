@@ -2073,8 +2073,7 @@ namespace SysCompare {
         this._customRegistryQueriesCollection = UserOptions.CustomRegistryQueries;
         foreach (WMIRegistry query in _customRegistryQueriesCollection.Values) {
           FileHandler.WriteToDebugFile("Custom Registry Name: " + query.QueryName);
-          // Only the subkeys of the configured key are walked. Values set directly on the
-          // configured key are not read here.
+          this.PopulateRegistryValues(query);
           string[] serverNames = RemoteRegistryKey.OpenRemoteBaseKey(query.RegistryBase, this.wmiTargetName).OpenSubKey(query.QuerySyntax).GetSubKeyNames();
           FileHandler.WriteToDebugFile("subfolder Query Complete");
           foreach (string subkey in serverNames) {
