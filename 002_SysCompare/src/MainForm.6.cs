@@ -893,6 +893,7 @@ namespace SysCompare
 
         private void checkToolSplitter_Click(object sender, SmartItemClickEventArgs e)
         {
+            UserOptions.FixedColumnSplitter = checkToolSplitter.Checked;
             ShowGridResults(NavigationTree.SelectedNode, DetailsPane);
         }
 

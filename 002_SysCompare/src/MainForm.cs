@@ -576,6 +576,7 @@ namespace SysCompare
 			checkMenuItemTerminalServer.Checked = UserOptions.ExpertTerminalServer;
 			checkMenuItemFileSystem.Checked = UserOptions.ExpertFileSystem;
 			checkToolExpandColumns.Checked = UserOptions.DisplayColumnsFullWidth;
+			checkToolSplitter.Checked = UserOptions.FixedColumnSplitter;
 			checkMenuItemShowHexValues.Checked = UserOptions.ShowHexValues;
 		}
 

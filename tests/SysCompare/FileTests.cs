@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -262,10 +263,27 @@ namespace Tests.SysCompare
 		{
 			Start(saved.ScanFile);
 			UntilOpened();
+			// Print goes to the printer stand-in, which writes a PDF into the folder given.
+			string pdfs = Path.Combine(saved.Dir, "printed"), root = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+			while (!File.Exists(Path.Combine(root, "stubs/printer/start.sh")))
+				root = Path.GetDirectoryName(root);
+			using (Process start = Process.Start("bash", Path.Combine(root, "stubs/printer/start.sh") + " " + pdfs))
+				start.WaitForExit();
 			Select(Child(Folder(2), "Operating System"));
 			Click("toolBarPrint");
 			Form report = Ui.WaitFor("SysCompare Report - Operating System");
 			Assert.NotNull(Ui.Run(() => Descendants(report).OfType<PrintPreviewControl>().Single().Document));
+
+			Ui.Run(() => Descendants(report).OfType<ToolStrip>().Single().Items.Cast<ToolStripItem>().Single(t => t.Text == "Print").PerformClick());
+			Until(() => Directory.GetFiles(pdfs, "*.pdf").Length == 1);
+			string text = "";
+			for (int i = 0; i < 100 && !text.Contains("Machine Name"); i++, Thread.Sleep(100))
+			{
+				Process pdftotext = Process.Start(new ProcessStartInfo("pdftotext", Directory.GetFiles(pdfs, "*.pdf")[0] + " -") { UseShellExecute = false, RedirectStandardOutput = true });
+				text = pdftotext.StandardOutput.ReadToEnd();
+			}
+			Assert.Contains("SysCompare Report - Operating System", text);
+			Assert.Contains("Machine Name", text);
 			Ui.Answer(report, DialogResult.Cancel);
 		}
 

@@ -272,9 +272,9 @@ namespace Tests.SysCompare
 		}
 
 		[Fact]
-		public void CopyRowsAndNamesHexValuesExpandColumnsAndExpertViews()
+		public void CopyRowsAndNamesHexValuesExpandColumnsSplitterAndExpertViews()
 		{
-			bool hex = UserOptions.ShowHexValues, wide = UserOptions.DisplayColumnsFullWidth, fileSystem = UserOptions.ExpertFileSystem;
+			bool hex = UserOptions.ShowHexValues, wide = UserOptions.DisplayColumnsFullWidth, fileSystem = UserOptions.ExpertFileSystem, splitter = UserOptions.FixedColumnSplitter;
 			try
 			{
 				ScanAndWait("SRV01", "Srv01-pass");
@@ -318,12 +318,22 @@ namespace Tests.SysCompare
 				experts = Find(Ui.Run(() => Folder(0).Nodes[1]), "Registry Experts");
 				Assert.Equal("GridTab", Select(Find(experts, "File System")));
 				Assert.Contains("NtfsDisable8dot3NameCreation", Ui.Run(() => grid.DataRows.Select(r => (string)r.Cells[0].Value).ToArray()));
+
+				// The splitter of a differences grid keeps its Property column in place.
+				Select(Find(Folder(2), "Operating System"));
+				Check("checkToolSplitter");
+				Assert.True(UserOptions.FixedColumnSplitter);
+				Assert.True(Ui.Run(() => grid.FixedColumnSplitter.Visible && grid.FixedColumnSplitter.Position == 1));
+				Ui.Run(() => Ui.Get<SmartItem>(form, "checkToolSplitter").DoClick());
+				Assert.False(UserOptions.FixedColumnSplitter);
+				Assert.False(Ui.Run(() => grid.FixedColumnSplitter.Visible));
 			}
 			finally
 			{
 				UserOptions.ShowHexValues = hex;
 				UserOptions.DisplayColumnsFullWidth = wide;
 				UserOptions.ExpertFileSystem = fileSystem;
+				UserOptions.FixedColumnSplitter = splitter;
 			}
 		}
 	}
