@@ -22,10 +22,7 @@ namespace Tests.SysCompare
 
 		public Ldap()
 		{
-			string root = Path.GetDirectoryName(typeof(Ldap).Assembly.Location);
-			while (!File.Exists(Path.Combine(root, "stubs/ldap/start.sh")))
-				root = Path.GetDirectoryName(root);
-			using (Process start = Process.Start("bash", Path.Combine(root, "stubs/ldap/start.sh") + " 38911 " + dir))
+			using (Process start = Process.Start("bash", Ui.InCheckout("stubs/ldap/start.sh") + " 38911 " + dir))
 				start.WaitForExit();
 		}
 

@@ -264,10 +264,8 @@ namespace Tests.SysCompare
 			Start(saved.ScanFile);
 			UntilOpened();
 			// Print goes to the printer stand-in, which writes a PDF into the folder given.
-			string pdfs = Path.Combine(saved.Dir, "printed"), root = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-			while (!File.Exists(Path.Combine(root, "stubs/printer/start.sh")))
-				root = Path.GetDirectoryName(root);
-			using (Process start = Process.Start("bash", Path.Combine(root, "stubs/printer/start.sh") + " " + pdfs))
+			string pdfs = Path.Combine(saved.Dir, "printed");
+			using (Process start = Process.Start("bash", Ui.InCheckout("stubs/printer/start.sh") + " " + pdfs))
 				start.WaitForExit();
 			Select(Child(Folder(2), "Operating System"));
 			Click("toolBarPrint");

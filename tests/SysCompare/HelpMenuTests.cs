@@ -53,10 +53,7 @@ namespace Tests.SysCompare
 		[Fact]
 		public void UpdateCheckOffersANewerVersionSaysWhenCurrentAndWhenTheSiteIsDown()
 		{
-			string root = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-			while (!File.Exists(Path.Combine(root, "stubs/updatesite/updatesite.py")))
-				root = Path.GetDirectoryName(root);
-			ProcessStartInfo start = new ProcessStartInfo("python3", Path.Combine(root, "stubs/updatesite/updatesite.py") + " " + dir + " 0");
+			ProcessStartInfo start = new ProcessStartInfo("python3", Ui.InCheckout("stubs/updatesite/updatesite.py") + " " + dir + " 0");
 			start.UseShellExecute = false;
 			start.RedirectStandardOutput = true;
 			using (Process site = Process.Start(start))

@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -65,6 +66,18 @@ namespace Tests.SysCompare
 			Run(() => form.Show());
 			Thread.Sleep(500);
 			return form;
+		}
+
+		/// <summary>
+		/// The full path of a file of the checkout (e.g. a stand-in's start script), found upwards
+		/// from the test assembly.
+		/// </summary>
+		internal static string InCheckout(string file)
+		{
+			string root = Path.GetDirectoryName(typeof(Ui).Assembly.Location);
+			while (!File.Exists(Path.Combine(root, file)))
+				root = Path.GetDirectoryName(root);
+			return Path.Combine(root, file);
 		}
 
 		/// <summary>
