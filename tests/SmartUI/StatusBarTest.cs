@@ -78,6 +78,10 @@ namespace Tests.SmartUI
       int withGrip = Ui.Run( () => time.IdealSize.Width );
       Ui.Run( () => form.FormBorderStyle = FormBorderStyle.FixedSingle );
       Assert.Equal( SystemInformation.VerticalScrollBarWidth, withGrip - Ui.Run( () => time.IdealSize.Width ) );
+
+      // A format that dates refuse is not taken.
+      Assert.IsType<FormatException>( Record.Exception( () => Ui.Run( () => time.Format = "%" ) ).GetBaseException() );
+      Assert.Equal( "HH:mm:ss", Ui.Run( () => time.Format ) );
     }
   }
 }

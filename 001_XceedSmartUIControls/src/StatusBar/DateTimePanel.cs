@@ -72,11 +72,12 @@ namespace Xceed.SmartUI.Controls.StatusBar
       {
         if( this.Format != value )
         {
+          // The text is made first, so that a new format shows without waiting for a tick. An
+          // invalid pattern throws FormatException before the value is stored and the event raised.
+          string text = DateTime.Now.ToString( value, CultureInfo.CurrentCulture );
           this.SetPropertyValue( FormatPropertyKey, value );
           this.OnFormatChanged( EventArgs.Empty );
-          // The text is updated at once so that a new format shows without waiting for a tick. An
-          // invalid pattern throws FormatException after the value is stored and the event raised.
-          base.Text = DateTime.Now.ToString( value, CultureInfo.CurrentCulture );
+          base.Text = text;
         }
       }
     }

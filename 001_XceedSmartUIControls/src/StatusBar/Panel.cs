@@ -263,7 +263,7 @@ namespace Xceed.SmartUI.Controls.StatusBar
             e.SmartPaint.FillRectangle( this.BackColor, rect );
             e.SmartPaint.DrawBorder( darkColor, lightColor, rect );
             if( this.HasGripper )
-              e.SmartPaint.DrawSizeGrip( new Rectangle( e.Bounds.Right - 12, e.Bounds.X, 12, e.Bounds.Height ), this.BackColor );
+              e.SmartPaint.DrawSizeGrip( new Rectangle( e.Bounds.Right - 12, e.Bounds.Y, 12, e.Bounds.Height ), this.BackColor );
           }
           break;
 
@@ -281,7 +281,7 @@ namespace Xceed.SmartUI.Controls.StatusBar
               SmartControl parentSmartControl = this.ParentSmartControl;
               // HasGripper is true only when ParentSmartControl is non-null, so this read needs no
               // null check.
-              e.SmartPaint.DrawSizeGrip( new Rectangle( e.Bounds.Right - 12, e.Bounds.X, 12, e.Bounds.Height ), parentSmartControl.BackColor );
+              e.SmartPaint.DrawSizeGrip( new Rectangle( e.Bounds.Right - 12, e.Bounds.Y, 12, e.Bounds.Height ), parentSmartControl.BackColor );
             }
           }
           break;
@@ -294,6 +294,7 @@ namespace Xceed.SmartUI.Controls.StatusBar
         rect.Inflate( -3, 0 );
         e.SmartPaint.DrawImage( rect, ContentAlignment.MiddleLeft );
         rect.X += this.ImageSize.Width;
+        rect.Width -= this.ImageSize.Width;
         e.SmartPaint.DrawString( this.Text, rect, ContentAlignment.MiddleLeft );
       }
       else
