@@ -480,7 +480,7 @@ namespace SysCompare {
           if (this._osInfoV2.Results.ContainsKey("Maximum Process Memory")) {
             // These steps replace raw values with readable text in place. The raw value is not
             // kept, so each conversion must run only once per row.
-            this._osInfoV2.Results["Maximum Process Memory"] = ConvertSizeInfoInt(this._osInfoV2.Results["Maximum Process Memory"]);
+            this._osInfoV2.Results["Maximum Process Memory"] = ConvertSizeInfoInt(this._osInfoV2.Results["Maximum Process Memory"], 1024);
           }
           if (this._osInfoV2.Results.ContainsKey("Foreground Application Boost")) {
             this._osInfoV2.Results["Foreground Application Boost"] = this._osInfoV2.GetApplicationBoostType(this._osInfoV2.Results["Foreground Application Boost"]);
@@ -489,7 +489,7 @@ namespace SysCompare {
             this._osInfoV2.Results["Data Execution Support Policy"] = this._osInfoV2.GetDEPPolicyType(this._osInfoV2.Results["Data Execution Support Policy"]);
           }
           if (this._osInfoV2.Results.ContainsKey("Total Virtual Memory Size")) {
-            this._osInfoV2.Results["Total Virtual Memory Size"] = ConvertSizeInfoInt(this._osInfoV2.Results["Total Virtual Memory Size"]);
+            this._osInfoV2.Results["Total Virtual Memory Size"] = ConvertSizeInfoInt(this._osInfoV2.Results["Total Virtual Memory Size"], 1024);
           }
           if (this._osInfoV2.Results.ContainsKey("OS Product Suite")) {
             this._osInfoV2.Results["OS Product Suite"] = this._osInfoV2.GetOSProductTypes(this._osInfoV2.Results["OS Product Suite"]);
@@ -550,8 +550,8 @@ namespace SysCompare {
           if (mgt["SystemStartupOptions"] != null) {
             string[] options = (string[])mgt["SystemStartupOptions"];
             // Keeps the first option from its first "/" onward. Example: "\"Windows\" /fastdetect"
-            // becomes "/fastdetect".
-            this._osInfoV2.Results["System Startup Options"] = options[0].Substring(options[0].IndexOf("/", StringComparison.OrdinalIgnoreCase));
+            // becomes "/fastdetect". An option without a "/" is kept whole.
+            this._osInfoV2.Results["System Startup Options"] = options[0].Substring(Math.Max(0, options[0].IndexOf("/", StringComparison.OrdinalIgnoreCase)));
           }
           if (mgt["SystemStartupDelay"] != null && mgt["SystemStartupDelay"].ToString().Length > 0) {
             this._osInfoV2.Results["System Startup Delay"] = mgt["SystemStartupDelay"].ToString() + " seconds";
@@ -612,7 +612,7 @@ namespace SysCompare {
             this.tmp = VerifyNotNullAndReturn(mgt["ActivationRequired"]);
             // Any non-empty value other than "0" counts as activation required. A missing value
             // counts as not required.
-            if (this.tmp != "0" && this.tmp.Length > 0) {
+            if (!string.IsNullOrEmpty(this.tmp) && this.tmp != "0") {
               this._osInfoV2.Results["Windows Activation Required"] = "Yes";
               this._osInfoV2.Results["Windows Remaining Grace Period"] = VerifyNotNullAndReturn(mgt["RemainingGracePeriod"]);
             }
@@ -779,11 +779,10 @@ namespace SysCompare {
           }
           this.tmp = VerifyNotNullAndReturn(mgt["CurrentVoltage"]);
           int result;
-          // The value must parse as a decimal integer, but it is then read as hexadecimal and
-          // divided by ten. Example: "12" is read as 0x12 = 18 and shown as "1.8 Volts". Text that
+          // The value is in tenths of a volt. Example: "12" is shown as "1.2 Volts". Text that
           // does not parse is stored as is.
           if (Int32.TryParse(this.tmp, out result)) {
-            this._processorsV2.Results.Add("Current Voltage", (Convert.ToInt32(this.tmp, 16) / 10.0).ToString() + " Volts");
+            this._processorsV2.Results.Add("Current Voltage", (result / 10.0).ToString() + " Volts");
           }
           else {
             this._processorsV2.Results.Add("Current Voltage", this.tmp);
@@ -806,9 +805,8 @@ namespace SysCompare {
           catch (ManagementException) {
             FileHandler.WriteToDebugFile("Unable to collect information on CPU Cores and Logical Processors. They may either not exist or the reporting information may not be supported on this OS version.");
           }
-          // The reported L2CacheSize is passed to ConvertSizeInfoInt, which treats the number as
-          // bytes.
-          this._processorsV2.Results.Add("L2 Cache Size",  ConvertSizeInfoInt(VerifyNotNullAndReturn(mgt["L2CacheSize"])));
+          // The reported L2CacheSize is in kilobytes.
+          this._processorsV2.Results.Add("L2 Cache Size",  ConvertSizeInfoInt(VerifyNotNullAndReturn(mgt["L2CacheSize"]), 1024));
           this._processorsV2.Results.Add("Configuration Manager Error Code",  this._processorsV2.GetConfigErrorCode(VerifyNotNullAndReturn(mgt["ConfigManagerErrorCode"])));
           this._processorsV2.AddEntryToResultsArray();
         }
@@ -1004,7 +1002,7 @@ namespace SysCompare {
               string alternativeDescription = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, @"Software\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products\" + productCode + "\\Patches\\" + name, "DisplayName");
               // A display name starting with KB or Q followed by six digits replaces the ID taken
               // from the URL, and Description is then left null.
-              Match match = Regex.Match(alternativeDescription, "(?i)(^KB|^Q)(\\d{6})");
+              Match match = Regex.Match(alternativeDescription ?? "", "(?i)(^KB|^Q)(\\d{6})");
               if (match.Success) {
                 kbNumber = alternativeDescription;
                 alternativeDescription = null;
@@ -1530,9 +1528,8 @@ namespace SysCompare {
         string[] testsubkeys = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey(subKeyPath).GetSubKeyNames();
         if (testsubkeys != null) {
           FileHandler.WriteToDebugFile("Processing Results");
-          // A missing DriverDesc gives null, and ToUpperInvariant then throws, which also fails
-          // the call as NotifyOnly.
-          string manufacturer = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "DriverDesc").ToUpperInvariant();
+          // A missing DriverDesc gives null, and the adapter's duplex is then unknown.
+          string manufacturer = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "DriverDesc")?.ToUpperInvariant();
           if (!string.IsNullOrEmpty(manufacturer)) {
             manufacturer = manufacturer.ToUpperInvariant();
             //Different drivers have different values, this is icky
@@ -1558,7 +1555,7 @@ namespace SysCompare {
             }
             else if (manufacturer.Contains("3COM")) {
               FileHandler.WriteToDebugFile("3COM");
-              string stupidNic = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "Duplexmode").ToUpperInvariant();
+              string stupidNic = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "Duplexmode")?.ToUpperInvariant();
               FileHandler.WriteToDebugFile("Duplex: " + stupidNic);
               if (stupidNic == "HARDWARE DEFAULT") {
                 return "Auto";
@@ -1569,7 +1566,7 @@ namespace SysCompare {
             }
             else if (manufacturer.Contains("BROADCOM")) {
               FileHandler.WriteToDebugFile("Broadcom");
-              string stupidNic = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "RequestedMediaType").ToUpperInvariant();
+              string stupidNic = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "RequestedMediaType")?.ToUpperInvariant();
               FileHandler.WriteToDebugFile("Duplex: " + stupidNic);
               if (stupidNic == "0") {
                 return "Auto";
@@ -1583,7 +1580,7 @@ namespace SysCompare {
             }
             else if (manufacturer.Contains("REALTEK")) {
               FileHandler.WriteToDebugFile("Realtek");
-              string stupidNic = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "DuplexMode").ToUpperInvariant();
+              string stupidNic = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "DuplexMode")?.ToUpperInvariant();
               FileHandler.WriteToDebugFile("Duplex: " + stupidNic);
               if (stupidNic == "1") {
                 return "Auto";
@@ -1713,7 +1710,8 @@ namespace SysCompare {
         FileHandler.WriteToDebugFile("Querying Installed Apps WOW64");
         productCodes = null; //free up the cheap array, needed a second check for cross compatibility on 64 bit machines
         registry = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("SOFTWARE\\Wow6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
-        productCodes = registry.GetSubKeyNames();
+        // A 32-bit machine has no 32-on-64 key, and so nothing more to list.
+        productCodes = registry != null ? registry.GetSubKeyNames() : new string[0];
         FileHandler.WriteToDebugFile("Query Complete");
         foreach (string productCode in productCodes) {
           app = registry.OpenSubKey(productCode).GetValue("DisplayName");
@@ -1850,8 +1848,8 @@ namespace SysCompare {
       }
       try {
         FileHandler.WriteToDebugFile("Custom WMI Queries");
-        // Takes UserOptions' dictionary itself, so results are added to the shared WMIQuery
-        // objects and not to copies.
+        // UserOptions reads the queries anew on every call, so each scan fills its own WMIQuery
+        // objects.
         this._customQueriesCollection = UserOptions.CustomQueries;
         //This is inefficient as I run the query twice per loop, however
         //registering the Property Names before running the query means
@@ -2409,11 +2407,11 @@ namespace SysCompare {
       }
     }
 
-    private static string ConvertSizeInfoInt(string memorySize) {
+    private static string ConvertSizeInfoInt(string memorySize, long unitBytes = 1) {
       if (!string.IsNullOrEmpty(memorySize)) {
         // long.Parse throws on non-numeric text, and the calling category's catch reports the
-        // failure.
-        long size = long.Parse(memorySize);
+        // failure. unitBytes is 1024 for a size reported in kilobytes.
+        long size = long.Parse(memorySize) * unitBytes;
         string[] SizeOrder = { "GB", "MB", "KB", "Bytes" };
         // Mod starts at 1024^3 = 1073741824, matching "GB", and each step divides it by 1024.
         long Mod = (long)Math.Pow(1024, unchecked((long)(SizeOrder.Length - 1)));

@@ -149,8 +149,9 @@ namespace SysCompare
                             //assign the property label.
                             aObject[0] = currentProperty;
                             //iterate through each computer.. to populate the value of the difference for that property.
-                            foreach (WMIQuery tmpWMIRes in arrayOfComputerWMIResults)
+                            for (int column = 1; column <= arrayOfComputerWMIResults.Count; column++)
                             {
+                                WMIQuery tmpWMIRes = arrayOfComputerWMIResults[column - 1];
                                 //I can only fill it in with real data if it was included in the scan
                                 if (tmpWMIRes != null)
                                 {
@@ -158,19 +159,19 @@ namespace SysCompare
                                     if (tmpWMIRes.GetNamedResult(currentIndex, out currentSampleToCompare) && currentSampleToCompare.ContainsKey(currentProperty))
                                     {
                                         //populate the difference value in this spot.
-                                        aObject[arrayOfComputerWMIResults.IndexOf(tmpWMIRes) + 1] = currentSampleToCompare[currentProperty];
+                                        aObject[column] = currentSampleToCompare[currentProperty];
                                     }
                                     //if the computer doesn't have a primary matching result, but this is the primary index for this row.. just assume it's not installed.. otherwise it will stay as a "missing row."
                                     else if (tmpWMIRes.IndexProperty == currentProperty)
                                     {
                                         //this is an odd case, but it won't show up.. so the label needs to be populated with something to say it wasn't found.
-                                        aObject[arrayOfComputerWMIResults.IndexOf(tmpWMIRes) + 1] = "Not Found";
+                                        aObject[column] = "Not Found";
                                     }
                                 }
                                 else
                                 {
                                     //if the result is null.. it's be ok for us to say we Don't have the data if it was not included in the original scan
-                                    aObject[arrayOfComputerWMIResults.IndexOf(tmpWMIRes) + 1] = "Data Not Included In Scan";
+                                    aObject[column] = "Data Not Included In Scan";
                                 }
                             }
 
@@ -205,9 +206,9 @@ namespace SysCompare
             bool displayDifferenceRow = false;
             ArrayList returnValues = new ArrayList();
             ArrayList allComments = new ArrayList();
-            // The first list entry is dereferenced before the null scan below. An empty list or a
-            // null first entry fails here.
-            ArrayList disabledProperties = UserOptions.GetDisabledProperties(listOfComputerWMIResults[0].QueryName);
+            // Hidden properties come from the first machine that was scanned. An empty list fails
+            // here.
+            ArrayList disabledProperties = UserOptions.GetDisabledProperties(listOfComputerWMIResults.Find(r => r != null)?.QueryName);
 
             bool computerNotInScan = true;
 
@@ -227,9 +228,8 @@ namespace SysCompare
             if (computerNotInScan)
                 return null;
 
-            // The first machine is the baseline for every comparison. It is assumed non-null, as
-            // above.
-            WMIQuery baseWatcher = listOfComputerWMIResults[0];
+            // The first machine that was scanned is the baseline for every comparison.
+            WMIQuery baseWatcher = listOfComputerWMIResults.Find(r => r != null);
 
             foreach (string s in allComments)
             {
@@ -258,8 +258,9 @@ namespace SysCompare
                 {
                     object[] aObject = new object[listOfComputerWMIResults.Count + 1];
                     aObject[0] = s;
-                    foreach (WMIQuery currResult in listOfComputerWMIResults)
+                    for (int column = 1; column <= listOfComputerWMIResults.Count; column++)
                     {
+                        WMIQuery currResult = listOfComputerWMIResults[column - 1];
                         if (currResult != null)
                         {
                             //check to make sure the data includes the property.
@@ -268,21 +269,21 @@ namespace SysCompare
                                 //and additionally.. if the data is non NULL.. assign it to the return..
                                 if (!String.IsNullOrEmpty(currResult.Results[s]))
                                 {
-                                    aObject[listOfComputerWMIResults.IndexOf(currResult) + 1] = currResult.Results[s];
+                                    aObject[column] = currResult.Results[s];
                                 }
                                 else
                                 {
-                                    aObject[listOfComputerWMIResults.IndexOf(currResult) + 1] = "Not Found";
+                                    aObject[column] = "Not Found";
                                 }
                             }
                             else
                             {
-                                aObject[listOfComputerWMIResults.IndexOf(currResult) + 1] = "Not Found";
+                                aObject[column] = "Not Found";
                             }
                         }
                         else
                         {
-                            aObject[listOfComputerWMIResults.IndexOf(currResult) + 1] = "Data Not Included In Scan";
+                            aObject[column] = "Data Not Included In Scan";
                         }
                     }
 

@@ -96,12 +96,13 @@ namespace SysCompare
         #region Methods
 
         /// <summary>
-        /// Only marks the picker for reinitialization; the COM object and the last selections are
-        /// kept.
+        /// Marks the picker for reinitialization and clears the object kinds taken from the last
+        /// Filter; the COM object and the last selections are kept.
         /// </summary>
         public override void Reset()
         {
             directoryObjectPickerInitialized = false;
+            filterModes = 0;
         }
 
         /// <summary>
@@ -222,17 +223,16 @@ namespace SysCompare
                    
                     unsafe
                     {
-                        // The array is pinned only inside this block, but the pointer stays in
-                        // initInfo and is passed to Initialize after the block ends, so the GC may
-                        // have moved the array by then.
+                        // The array is pinned only inside this block, so Initialize, which reads
+                        // it through the pointer in initInfo, runs inside it.
                         fixed (DsopScopeInitInfo* p = scopeInitInfo)
                         {
                             initInfo.aDsScopeInfos = p;
+                            // Initialize the object picker, and mark it as initialized
+                            directoryObjectPicker.Initialize(ref initInfo);
                         }
                     }
 
-                    // Initialize the object picker, and mark it as initialized
-                    directoryObjectPicker.Initialize(ref initInfo);
                     // Set only after Initialize is called; its HRESULT is not checked, so a failed
                     // initialization still counts as done.
                     directoryObjectPickerInitialized = true;
@@ -406,12 +406,8 @@ namespace SysCompare
                 }
                 finally
                 {
-                    // The medium is released only when GlobalUnlock returns nonzero, that is,
-                    // while the lock count is still held.
-                    if (NativeMethods.GlobalUnlock(hGlobal) != 0)
-                    {
-                        NativeMethods.ReleaseStgMedium(ref stgMedium);
-                    }
+                    NativeMethods.GlobalUnlock(hGlobal);
+                    NativeMethods.ReleaseStgMedium(ref stgMedium);
                 }
                 #endregion
             }
@@ -897,7 +893,7 @@ namespace SysCompare
             /// Without PreserveSig a failed HRESULT is thrown as an exception instead of being
             /// returned.
             /// </summary>
-            int GetData(ref FormatEtc pFormatEtc, out StgMedium b);
+            void GetData(ref FormatEtc pFormatEtc, out StgMedium b);
             void GetDataHere(ref FormatEtc pFormatEtc, out StgMedium b);
 
             [PreserveSig]

@@ -179,7 +179,15 @@ namespace SysCompare
 						FileHandler.WriteToDebugFile("Local Computer Scan");
 						ComputerScan computer = new ComputerScan(Dns.GetHostName().ToString().ToUpperInvariant(), null, null, nodeChooser.DisabledScanCategories);
 						computer.LocalScan = true;
-						QueryAndAddNode(computer);
+						try
+						{
+							QueryAndAddNode(computer);
+						}
+						catch (CustomException ex) when (ex.Level == SeverityLevel.ProcessControlOnly)
+						{
+							// This computer is a cluster node: the nodes found are scanned through the bulk import.
+							BulkImport(ex.Arguments as ArrayList, false);
+						}
 					}
 
 				}

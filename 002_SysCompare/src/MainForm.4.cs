@@ -273,12 +273,13 @@ namespace SysCompare
 			// Taken before any node is removed so the count can be compared after the rescan and a
 			// changed number of computers reported.
 			int startingNodeCount = _listOfNodes.Count;
+			refreshIntervalCounter = 0;
 			//Only do this if there are nodes to refresh
 			if (_listOfNodes.Count > 0)
 			{
 				statusBarPanel3.Text = "AutoScan Refresh In Progress...";
 				// The timer is stopped while the rescan runs so that a tick cannot start a second
-				// refresh, and it is started again only after the counter is reset below.
+				// refresh, and it is started again only after the counter is reset above.
 				RefreshTimer.Enabled = false;
 				ArrayList increasedSpeedToRefreshAll = new ArrayList();
 				ArrayList oldNodes = new ArrayList();
@@ -369,7 +370,6 @@ namespace SysCompare
 				UpdateMenuControls();
 
 				statusBarPanel3.Text = "AutoScan Enabled";
-				refreshIntervalCounter = 0;
 				RefreshTimer.Enabled = true;
 			}
 			Cursor = Cursors.Default;

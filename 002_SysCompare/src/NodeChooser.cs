@@ -167,7 +167,8 @@ namespace SysCompare
             // populate computer names dropdown
             foreach (string computerName in UserOptions.GetLastScannedComputers)
             {
-                this.nodeName.Items.Add(computerName);
+                if (!this.nodeName.Items.Contains(computerName))
+                    this.nodeName.Items.Add(computerName);
             }
         }
 

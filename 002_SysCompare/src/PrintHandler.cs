@@ -15,6 +15,7 @@ namespace SysCompare
             GenerateReportForm gnRepForm = new GenerateReportForm(outputGrid);
             outputGrid.ReportSettings.Title = "SysCompare Report - " + sectionName ;
             gnRepForm.ShowDialog();
+            gnRepForm.Dispose();
         }
     }
 }

@@ -8,8 +8,8 @@ using System.Net.Mime;
 namespace SysCompare
 {
     /// <summary>
-    /// The client and message are static fields, so a send started before the previous one
-    /// completes replaces both references.
+    /// The client and message fields hold the latest send; each send's callback releases its own
+    /// client and message.
     /// </summary>
     class SMTPHandler
     {
@@ -22,8 +22,8 @@ namespace SysCompare
         /// </summary>
         private static void SendCompletedCallback(Object sender, AsyncCompletedEventArgs e)
         {
-            client.Dispose();
-            message.Dispose();
+            ((SmtpClient)sender).Dispose();
+            ((MailMessage)e.UserState).Dispose();
         }
 
         internal static void SendEmail(string msgBody, string attachment)
@@ -76,9 +76,9 @@ namespace SysCompare
                 }
                 catch (IOException)
                 {
-                    // The failure is only logged, and the code still tries to attach the target
-                    // file name.
+                    // The failure is only logged, and the file is attached under its own name.
                     FileHandler.WriteToDebugFile("Unable to move email attachment to file name " + attachmentFileName);
+                    attachmentFileName = attachment;
                 }
 
                 Attachment attach = new Attachment(attachmentFileName, "application/octet-stream");
@@ -92,7 +92,7 @@ namespace SysCompare
             client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
             // Returns before the mail is sent; completion is reported through
             // SendCompletedCallback.
-            client.SendAsync(message, "Sending Email");
+            client.SendAsync(message, message);
         }
     }
 }

@@ -4,6 +4,8 @@ using Microsoft.Win32;
 using System.Globalization;
 using System.Collections;
 using System.Management;
+using System.Security.Cryptography;
+using System.Text;
 
 namespace SysCompare {
     /// <summary>
@@ -190,11 +192,18 @@ namespace SysCompare {
         }
         internal static string SMTPPassword {
             get {
-                // This is returned exactly as stored in the value.
-                return key.GetValue("SMTPPassword", "").ToString();
+                // Stored encrypted for the current user (ProtectedData).
+                string stored = key.GetValue("SMTPPassword", "").ToString();
+                try {
+                    return Encoding.UTF8.GetString(ProtectedData.Unprotect(System.Convert.FromBase64String(stored), null, DataProtectionScope.CurrentUser));
+                }
+                catch (Exception e) when (e is FormatException || e is CryptographicException) {
+                    // Nothing saved yet, or a value saved as plain text before it was encrypted.
+                    return stored;
+                }
             }
             set {
-                WriteSetting("SMTPPassword", value);
+                WriteSetting("SMTPPassword", System.Convert.ToBase64String(ProtectedData.Protect(Encoding.UTF8.GetBytes(value), null, DataProtectionScope.CurrentUser)));
             }
         }
         internal static bool SMTPSendAlerts {
@@ -343,7 +352,9 @@ namespace SysCompare {
         internal static ArrayList GetDisabledProperties(string category) {
             ArrayList disabledProperties = new ArrayList();
             // Reading also creates the DisabledProperties subkey when it does not exist yet.
-            object regVal = key.CreateSubKey("DisabledProperties").GetValue(category);
+            RegistryKey disabledKey = key.CreateSubKey("DisabledProperties");
+            object regVal = disabledKey.GetValue(category);
+            disabledKey.Close();
             if (regVal != null) {
                 disabledProperties.AddRange((string[])regVal);
                 return disabledProperties;

@@ -8,17 +8,17 @@ namespace SysCompare
     {
         private Dictionary<string, string> _adminPasswordStatusTypes = new Dictionary<string, string>
         {
-            { "1", "Disabled" },
-            { "2", "Enabled" },
-            { "3", "Not Implemented" },
-            { "4", "Unknown" }
+            { "0", "Disabled" },
+            { "1", "Enabled" },
+            { "2", "Not Implemented" },
+            { "3", "Unknown" }
         };
         private Dictionary<string, string> _powerOnPasswordStatusTypes = new Dictionary<string, string>
         {
-            { "1", "Disabled" },
-            { "2", "Enabled" },
-            { "3", "Not Implemented" },
-            { "4", "Unknown" }
+            { "0", "Disabled" },
+            { "1", "Enabled" },
+            { "2", "Not Implemented" },
+            { "3", "Unknown" }
         };
 
         internal WMIHWInfo()

@@ -36,13 +36,13 @@ namespace SysCompare
         internal WMIProcessors()
         {
             _queryName = "Processors";
-            // The "Device Id" display key maps to the WMI property "Device ID"; the index must use
+            // The "Device Id" display key maps to the WMI property "DeviceID"; the index must use
             // the display key.
             _indexPropertyName = "Device Id";
             _querySyntax = @"select * from Win32_Processor";
 
             _propertyNames = new Dictionary<string, string>()
-            {   {"Device Id","Device ID"},
+            {   {"Device Id","DeviceID"},
                 {"Description","Description"},
                 {"Manufacturer","Manufacturer"},
                 {"Name","Name"},

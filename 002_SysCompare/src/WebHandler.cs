@@ -13,11 +13,9 @@ namespace SysCompare
             try
             {
                 //Set up our connection for downloading the file
-                WebClient client = new WebClient();
-
-
-                string stringVersion = client.DownloadString("http://updates.example/ver.html").ToString();
-                client.Dispose();
+                string stringVersion;
+                using (WebClient client = new WebClient())
+                    stringVersion = client.DownloadString("http://updates.example/ver.html").ToString();
                 //Build our version number
                 long currentVersion = long.Parse(Assembly.GetExecutingAssembly().GetName()
                                     .Version.ToString().Replace(".", ""), CultureInfo.InvariantCulture);
@@ -45,9 +43,9 @@ namespace SysCompare
             try
             {
                 //Set up our connection for downloading the file
-                WebClient client = new WebClient();
-                string licenseAgreement = client.DownloadString("http://updates.example/lic.txt").ToString();
-                client.Dispose();
+                string licenseAgreement;
+                using (WebClient client = new WebClient())
+                    licenseAgreement = client.DownloadString("http://updates.example/lic.txt").ToString();
                 return licenseAgreement;
             }
             catch (WebException)

@@ -7,6 +7,7 @@ using System.Net;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using SysCompare;
 using Xunit;
 
@@ -180,6 +181,26 @@ namespace Tests.SysCompare
 			Assert.Equal(new[] { "SRV01", "SRV02" }, BulkRows(bulk).Select(r => r.Item1));
 			Ok(bulk);
 			Until(() => Current().Length == 2);
+
+			// This computer as a cluster node: its nodes go to the bulk window as well. The key is
+			// put into the stand-in's copy of this computer's registry.
+			RemoteRegistryKey.OpenRemoteBaseKey(RegistryHive.LocalMachine, Dns.GetHostName()).Close();
+			string clusterKey = @"Software\ScannedComputers\LOCALHOST\LocalMachine\SYSTEM\CurrentControlSet\Services\ClusSvc\Parameters";
+			Registry.CurrentUser.CreateSubKey(clusterKey).SetValue("nodenames", new[] { "SRV01", "SRV02" });
+			try
+			{
+				Later(() => Ui.Get<Button>(form, "buttonAddServer").PerformClick());
+				chooser = Ui.WaitFor("Select Computer to Scan");
+				Ui.Run(() => Ui.Get<RadioButton>(chooser, "localNodeButton").Checked = true);
+				Ui.Run(() => Ui.Get<Button>(chooser, "buttonOk").PerformClick());
+				bulk = Ui.WaitFor("Bulk Scan Status");
+				Assert.Equal(new[] { "SRV01", "SRV02" }, BulkRows(bulk).Select(r => r.Item1));
+				Ok(bulk);
+			}
+			finally
+			{
+				Registry.CurrentUser.DeleteSubKeyTree(clusterKey);
+			}
 		}
 
 		[Fact]

@@ -101,12 +101,16 @@ namespace Tests.SysCompare
 				Ui.Get<CheckedListBox>(options, "listCategories").SelectedItem = "Operating System";
 				CheckedListBox properties = Ui.Get<CheckedListBox>(options, "listProperties");
 				properties.SetItemChecked(properties.Items.IndexOf("Total Physical Memory Size"), true);
+				Ui.Get<TextBox>(options, "textPassword").Text = "Mail-pass";
 				((Button)options.AcceptButton).PerformClick();
 			});
 			try
 			{
 				Until(() => !options.Visible);
 				Assert.False(UserOptions.ShowScanTimes);
+				// The mail password is kept encrypted.
+				Assert.Equal("Mail-pass", UserOptions.SMTPPassword);
+				Assert.DoesNotContain("Mail-pass", Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\GALMELIA Software\SysCompare").GetValue("SMTPPassword").ToString());
 				Assert.Equal(new[] { "SRV01", "SRV02" }, Ui.Run(() => Folder(0).Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray()));
 				Assert.DoesNotContain("Total Physical Memory Size", Rows(Find(Folder(2), "Operating System")));
 				Assert.DoesNotContain("Total Physical Memory Size", Rows(Find(Folder(0), "Operating System")));
@@ -114,6 +118,7 @@ namespace Tests.SysCompare
 			finally
 			{
 				UserOptions.ShowScanTimes = true;
+				UserOptions.SMTPPassword = "";
 				UserOptions.RemoveDisabledProperty("Operating System", "Total Physical Memory Size");
 			}
 		}
@@ -181,6 +186,13 @@ namespace Tests.SysCompare
 				Assert.Contains("Worksheet", File.ReadAllText(output));
 				Until(() => Directory.Exists(Path.Combine(mail, "new")) && Directory.GetFiles(Path.Combine(mail, "new"))
 					.Any(f => File.GetLastWriteTime(f) > start && File.ReadAllText(f).Contains("filename=Differences.xml")));
+
+				// With no computers left, a tick at the interval's end starts the countdown again.
+				Ui.Run(() => Ui.Get<SmartItem>(form, "menuItemNew").DoClick());
+				start = DateTime.Now;
+				MainForm.SetRefreshInterval = UserOptions.RefreshInterval * 60 - 1;
+				Thread.Sleep(5000);
+				Assert.Single(logged(), e => e.Contains("InstanceID: 1000"));
 			}
 			finally
 			{

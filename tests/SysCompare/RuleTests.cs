@@ -69,6 +69,7 @@ namespace Tests.SysCompare
 				d.Results = new Dictionary<string, string> { { "Name", "SRV01" }, { "Note", "b" } };
 				Assert.Equal(@"Path,C:\Windows,Not Found,Data Not Included In Scan", Text(Differences.GetVerticalDifferences(new List<WMIQuery> { c, d, null })));
 				Assert.Null(Differences.GetVerticalDifferences(new List<WMIQuery> { c, c }));
+				Assert.Equal(@"Path,Data Not Included In Scan,C:\Windows,Not Found", Text(Differences.GetVerticalDifferences(new List<WMIQuery> { null, c, d })));
 			}
 			finally
 			{
@@ -183,6 +184,34 @@ namespace Tests.SysCompare
 				Assert.Contains("Data Collection Error Collecting Startup Application Information.", warnings);
 				Dictionary<string, string> share = (Dictionary<string, string>)scan.Shares.ArrayOfResults.Cast<object>().Single();
 				Assert.Equal(new[] { "my share", null, @"C:\my dir" }, new[] { share["Name"], share["Description"], share["Path"] });
+			}
+			finally
+			{
+				Environment.SetEnvironmentVariable("SCANNED_COMPUTERS", null);
+			}
+		}
+
+		[Fact]
+		public void AScanTakesOddValuesInItsCategoriesAndEachValueInItsUnit()
+		{
+			// SRV01 as a 32-bit machine, with a startup option without "/", a patch without a name and
+			// a Realtek adapter without its duplex value.
+			File.WriteAllText(Path.Combine(Dir, "ODDHOST.xml"), File.ReadAllText(Ui.InCheckout("stubs/hosts/SRV01.xml"))
+				.Replace("<SystemStartupOptions>\"Windows Server 2008 R2\" /noexecute=optout", "<SystemStartupOptions>\"Windows Server 2008 R2\"")
+				.Replace("<value name=\"DisplayName\">Security Update for Microsoft .NET Framework 4.5.2 (KB2972107)</value>", "")
+				.Replace("<value name=\"DriverDesc\">Intel(R) 82576", "<value name=\"DriverDesc\">Realtek")
+				.Replace("Wow6432Node", "Other"));
+			Environment.SetEnvironmentVariable("SCANNED_COMPUTERS", Dir);
+			try
+			{
+				ComputerScan scan = new ComputerScan("ODDHOST", null, null);
+				Assert.Empty(ComputerScanStatus.RunQueries(scan, (percent, text) => { }));
+				Assert.Equal(new[] { "\"Windows Server 2008 R2\"", "16 GB", "8192 GB" }, new[] { "System Startup Options", "Total Virtual Memory Size", "Maximum Process Memory" }.Select(p => scan.OSInfo.Results[p]));
+				Assert.Equal("2972107", ((Dictionary<string, string>)scan.SoftwareUpdates.ArrayOfResults[0])["Update ID"]);
+				Assert.Null(((Dictionary<string, string>)scan.NetworkAdapters.ArrayOfResults[0])["Duplex"]);
+				Assert.NotEmpty(scan.InstalledApplications.ArrayOfResults);
+				Dictionary<string, string> processor = (Dictionary<string, string>)scan.Processors.ArrayOfResults[0];
+				Assert.Equal(new[] { "1.2 Volts", "1.5 MB", "Unknown" }, new[] { processor["Current Voltage"], processor["L2 Cache Size"], scan.HardwareInfo.Results["Bios Password Status"] });
 			}
 			finally
 			{
