@@ -206,8 +206,7 @@ namespace SysCompare
             bool displayDifferenceRow = false;
             ArrayList returnValues = new ArrayList();
             ArrayList allComments = new ArrayList();
-            // Hidden properties come from the first machine that was scanned. An empty list fails
-            // here.
+            // Hidden properties come from the first machine that was scanned.
             ArrayList disabledProperties = UserOptions.GetDisabledProperties(listOfComputerWMIResults.Find(r => r != null)?.QueryName);
 
             bool computerNotInScan = true;
