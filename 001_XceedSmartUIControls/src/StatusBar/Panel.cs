@@ -21,7 +21,7 @@ namespace Xceed.SmartUI.Controls.StatusBar
     /// Transparent acts as "no background". Painting skips the fill for it in the XP and Vista
     /// styles.
     /// </summary>
-    private static readonly Color DefaulBackColor = Color.Transparent;
+    private static readonly Color DefaultBackColor = Color.Transparent;
 
     //object keys for the property storage dictionaries
 
@@ -67,7 +67,7 @@ namespace Xceed.SmartUI.Controls.StatusBar
     {
       get
       {
-        return (Color)this.GetPropertyValue( BackColorPropertyKey, DefaulBackColor );
+        return (Color)this.GetPropertyValue( BackColorPropertyKey, DefaultBackColor );
       }
       set
       {
@@ -75,7 +75,7 @@ namespace Xceed.SmartUI.Controls.StatusBar
         {
           // Color.Empty is stored as Transparent, so clearing the color returns the property to
           // its default.
-          this.SetPropertyValue( BackColorPropertyKey, ( value == Color.Empty ) ? DefaulBackColor : value );
+          this.SetPropertyValue( BackColorPropertyKey, ( value == Color.Empty ) ? DefaultBackColor : value );
           this.OnBackColorChanged( EventArgs.Empty );
           this.Invalidate();
         }
@@ -247,7 +247,7 @@ namespace Xceed.SmartUI.Controls.StatusBar
             if( this.ShouldSerializeBorderColor() )
               e.SmartPaint.DrawRectangle( this.BorderColor, rect );
 
-            if( this.BackColor != DefaulBackColor )
+            if( this.BackColor != DefaultBackColor )
               e.SmartPaint.FillRectangle( this.BackColor, new Rectangle( rect.X + 1, rect.Y + 1, rect.Width - 2, rect.Height - 2 ) );
           }
           break;
