@@ -333,7 +333,7 @@ namespace SysCompare {
     /// <summary>
     /// Executes a query and returns the results 
     /// </summary>
-    /// <param name="query">string WBI namespace query</param>
+    /// <param name="query">string WMI query</param>
     internal ManagementObjectCollection ExecuteWmiQuery(string wmiRoot, string query) {
       FileHandler.WriteToDebugFile("Creating Query Control");
       ConnectionOptions connectionOptions = new ConnectionOptions();
@@ -377,7 +377,7 @@ namespace SysCompare {
           //0x80041010
           FileHandler.WriteToDebugFile("Query was an invalid class. Returning Null Result");
           // An invalid class gives null, not an empty collection. QueryWindowsActivation is the
-          // one caller shown that checks for null before enumerating.
+          // only caller that checks for null before enumerating.
           return null;
         }
         else {
@@ -517,26 +517,25 @@ namespace SysCompare {
         //win32_System class, which is why this class runs first then overlays additional system properties
       try {
         FileHandler.WriteToDebugFile("Collecting System Info");
-        ManagementObjectCollection searcher1 = this.ExecuteWmiQuery("\\root\\CIMV2", this._hwInfoV2.QuerySyntax);
-        foreach (ManagementObject mgt1 in searcher1) {
+        ManagementObjectCollection searcher = this.ExecuteWmiQuery("\\root\\CIMV2", this._hwInfoV2.QuerySyntax);
+        foreach (ManagementObject mgt in searcher) {
       
           // Results is filled with Add, so this query is expected to return a single row. A second
           // BIOS row would throw on the duplicate key and end the category.
-          this._hwInfoV2.Results.Add("Bios Manufacturer", VerifyNotNullAndReturn(mgt1["Manufacturer"]));
-          this._hwInfoV2.Results.Add("SMBIOS Bios Version", VerifyNotNullAndReturn(mgt1["Name"]));
-          if (mgt1["SMBIOSMajorVersion"] != null && mgt1["SMBIOSMinorVersion"] != null) {
-            this._hwInfoV2.Results["SMBIOS Version"] = mgt1["SMBIOSMajorVersion"].ToString() + "." + mgt1["SMBIOSMinorVersion"].ToString();
+          this._hwInfoV2.Results.Add("Bios Manufacturer", VerifyNotNullAndReturn(mgt["Manufacturer"]));
+          this._hwInfoV2.Results.Add("SMBIOS Bios Version", VerifyNotNullAndReturn(mgt["Name"]));
+          if (mgt["SMBIOSMajorVersion"] != null && mgt["SMBIOSMinorVersion"] != null) {
+            this._hwInfoV2.Results["SMBIOS Version"] = mgt["SMBIOSMajorVersion"].ToString() + "." + mgt["SMBIOSMinorVersion"].ToString();
           }
-          this._hwInfoV2.Results.Add("Release Date", VerifyNotNullAndReturn(mgt1["ReleaseDate"]));
+          this._hwInfoV2.Results.Add("Release Date", VerifyNotNullAndReturn(mgt["ReleaseDate"]));
           // Converts the DMTF datetime text to a local DateTime, formatted in the current culture.
           this._hwInfoV2.Results["Release Date"] = ManagementDateTimeConverter.ToDateTime(this._hwInfoV2.Results["Release Date"]).ToString();
         }
         FileHandler.WriteToDebugFile("Phase 1 complete");
         //Check for battery indicating a laptop as we need to know this to alter the scanning method
-        searcher1 = this.ExecuteWmiQuery("\\root\\CIMV2", "select Availability from Win32_Battery" );
+        searcher = this.ExecuteWmiQuery("\\root\\CIMV2", "select Availability from Win32_Battery" );
         // Only the presence of a battery matters, so the loop stops after the first row.
-        foreach (ManagementBaseObject mgt1 in searcher1) {
-          ManagementObject mgt = (ManagementObject)mgt1;
+        foreach (ManagementObject mgt in searcher) {
           FileHandler.WriteToDebugFile("Has Battery");
           // isLaptop is only ever set to true here and is never reset.
           this.isLaptop = true;
@@ -544,8 +543,8 @@ namespace SysCompare {
         }
         FileHandler.WriteToDebugFile("Phase 2 query");
         //Query the Win32_ComputerSystem class
-        searcher1 = this.ExecuteWmiQuery("\\root\\CIMV2", "select DomainRole, Domain, AdminPasswordStatus, PowerOnPasswordStatus, Roles, SystemStartupDelay, SystemStartupOptions, Manufacturer, Model, TotalPhysicalMemory, SystemType, CurrentTimeZone from Win32_ComputerSystem");
-        foreach (ManagementObject mgt in searcher1) {
+        searcher = this.ExecuteWmiQuery("\\root\\CIMV2", "select DomainRole, Domain, AdminPasswordStatus, PowerOnPasswordStatus, Roles, SystemStartupDelay, SystemStartupOptions, Manufacturer, Model, TotalPhysicalMemory, SystemType, CurrentTimeZone from Win32_ComputerSystem");
+        foreach (ManagementObject mgt in searcher) {
           //The Startup options come in an array of strings, we will format it a bit nicer here to be consistent with the other queries
           if (mgt["SystemStartupOptions"] != null) {
             string[] options = (string[])mgt["SystemStartupOptions"];
@@ -1300,7 +1299,7 @@ namespace SysCompare {
       if (this.disabledScanCategories.Contains(this._networkAdaptersV2.QueryName)) {
         throw new CustomException(SeverityLevel.SkippedScan, "Skipping Network Adapters Catagory as it has been turned off.");
       }
-      //this linkspeed query in the WMI numberspace is wicked slow for some reason - averaging 15 seconds per adapter - so we need to be sure we are not doing this
+      //this linkspeed query in the WMI namespace is wicked slow for some reason - averaging 15 seconds per adapter - so we need to be sure we are not doing this
       //any more times than is really necessary. We will create a master list, then pull the configuration info, and finally do the link speed and
       //registry based stuff with the master list only.
       try {
@@ -1531,7 +1530,6 @@ namespace SysCompare {
           // A missing DriverDesc gives null, and the adapter's duplex is then unknown.
           string manufacturer = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, subKeyPath, "DriverDesc")?.ToUpperInvariant();
           if (!string.IsNullOrEmpty(manufacturer)) {
-            manufacturer = manufacturer.ToUpperInvariant();
             //Different drivers have different values, this is icky
             if (manufacturer.Contains("INTEL")) {
               FileHandler.WriteToDebugFile("Intel");
@@ -1687,17 +1685,17 @@ namespace SysCompare {
         RegistryKey registry = RemoteRegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, this.wmiTargetName).OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall");
         string[] productCodes = registry.GetSubKeyNames();
         FileHandler.WriteToDebugFile("Query Complete");
-        object app;
+        object displayName;
         string systemComponent;
         foreach (string productCode in productCodes) {
-          app = registry.OpenSubKey(productCode).GetValue("DisplayName");
+          displayName = registry.OpenSubKey(productCode).GetValue("DisplayName");
           systemComponent = VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("SystemComponent"));
           // An entry is listed only if it has a non-empty DisplayName, no ParentKeyName, an
           // UninstallString, and a SystemComponent other than "1".
-          if (app != null && app.ToString().Length > 0 && registry.OpenSubKey(productCode).GetValue("ParentKeyName") == null && registry.OpenSubKey(productCode).GetValue("UninstallString") != null) {
-            if (systemComponent == null || systemComponent.ToString() != "1") {
+          if (displayName != null && displayName.ToString().Length > 0 && registry.OpenSubKey(productCode).GetValue("ParentKeyName") == null && registry.OpenSubKey(productCode).GetValue("UninstallString") != null) {
+            if (systemComponent == null || systemComponent != "1") {
               FileHandler.WriteToDebugFile("Found " + productCode);
-              this._installedApplicationsV2.Results.Add("Name", VerifyNotNullAndReturn(app));
+              this._installedApplicationsV2.Results.Add("Name", VerifyNotNullAndReturn(displayName));
               this._installedApplicationsV2.Results.Add("Publisher", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("Publisher")));
               this._installedApplicationsV2.Results.Add("Version", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("DisplayVersion")));
               this._installedApplicationsV2.Results.Add("Install Location", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("InstallLocation")));
@@ -1714,14 +1712,14 @@ namespace SysCompare {
         productCodes = registry != null ? registry.GetSubKeyNames() : new string[0];
         FileHandler.WriteToDebugFile("Query Complete");
         foreach (string productCode in productCodes) {
-          app = registry.OpenSubKey(productCode).GetValue("DisplayName");
+          displayName = registry.OpenSubKey(productCode).GetValue("DisplayName");
           systemComponent = VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("SystemComponent"));
-          if (app != null && app.ToString().Length > 0 && registry.OpenSubKey(productCode).GetValue("ParentKeyName") == null && registry.OpenSubKey(productCode).GetValue("UninstallString") != null) {
-            if (systemComponent == null || systemComponent.ToString() != "1") {
+          if (displayName != null && displayName.ToString().Length > 0 && registry.OpenSubKey(productCode).GetValue("ParentKeyName") == null && registry.OpenSubKey(productCode).GetValue("UninstallString") != null) {
+            if (systemComponent == null || systemComponent != "1") {
               //check to see if we already found this one under the other key
-              if (!this._installedApplicationsV2.NamedResultExists(app.ToString())) {
+              if (!this._installedApplicationsV2.NamedResultExists(displayName.ToString())) {
                 FileHandler.WriteToDebugFile("Found " + productCode);
-                this._installedApplicationsV2.Results.Add("Name", VerifyNotNullAndReturn(app));
+                this._installedApplicationsV2.Results.Add("Name", VerifyNotNullAndReturn(displayName));
                 this._installedApplicationsV2.Results.Add("Publisher", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("Publisher")));
                 this._installedApplicationsV2.Results.Add("Version", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("DisplayVersion")));
                 this._installedApplicationsV2.Results.Add("Install Location", VerifyNotNullAndReturn(registry.OpenSubKey(productCode).GetValue("InstallLocation")));
@@ -1860,10 +1858,9 @@ namespace SysCompare {
           ManagementObjectCollection searcher = this.ExecuteWmiQuery("\\root\\CIMV2", query.QuerySyntax);
 
           //Start by deciphering the index name and inserting that as a reference then accounting for alternating properties
-          string x = query.QuerySyntax.Replace(",", " ");
           // The second word of the query is taken as the index property. Example: "select Name,
           // Size from X" gives "Name". "select *" gives "*".
-          string queryIndexName = x.Split(' ')[1];
+          string queryIndexName = query.QuerySyntax.Replace(",", " ").Split(' ')[1];
           Debug.Print("Index: " + queryIndexName);
           query.IndexProperty = queryIndexName;
           query.AddPropertyName(queryIndexName, null);
@@ -2072,9 +2069,9 @@ namespace SysCompare {
         foreach (WMIRegistry query in _customRegistryQueriesCollection.Values) {
           FileHandler.WriteToDebugFile("Custom Registry Name: " + query.QueryName);
           this.PopulateRegistryValues(query);
-          string[] serverNames = RemoteRegistryKey.OpenRemoteBaseKey(query.RegistryBase, this.wmiTargetName).OpenSubKey(query.QuerySyntax).GetSubKeyNames();
+          string[] subKeyNames = RemoteRegistryKey.OpenRemoteBaseKey(query.RegistryBase, this.wmiTargetName).OpenSubKey(query.QuerySyntax).GetSubKeyNames();
           FileHandler.WriteToDebugFile("subfolder Query Complete");
-          foreach (string subkey in serverNames) {
+          foreach (string subkey in subKeyNames) {
             this.CreateSubKeyAndPopulate(subkey, query);
           }
         }
@@ -2091,9 +2088,9 @@ namespace SysCompare {
     internal bool QueryRegisteredDLLs() {
       // Both stopwatches feed only the debug log.
       Stopwatch watchMainQuery = new Stopwatch();
-      Stopwatch watchOttObject = new Stopwatch();
+      Stopwatch watchTotal = new Stopwatch();
       watchMainQuery.Start();
-      watchOttObject.Start();
+      watchTotal.Start();
       if (this.disabledScanCategories.Contains(this._registeredDLLs.QueryName)) {
         throw new CustomException(SeverityLevel.SkippedScan, "Skipping Registered DLLs Catagory as it has been turned off.");
       }
@@ -2102,18 +2099,18 @@ namespace SysCompare {
         //First get only the dll paths
         ManagementObjectCollection searcher = this.ExecuteWmiQuery("\\root\\CIMV2", this._registeredDLLs.QuerySyntax);
 
-        string tmpkey = string.Empty;
+        string dllPath = string.Empty;
         foreach (ManagementObject mgt in searcher) {
           try {
             // A null InprocServer32 makes ToString throw, and the catch below skips that row.
             if (mgt != null && !string.IsNullOrEmpty(mgt["InprocServer32"].ToString())) {
-              tmpkey = VerifyNotNullAndReturn(mgt["InprocServer32"]);
-              if (!string.IsNullOrEmpty(tmpkey)) {
+              dllPath = VerifyNotNullAndReturn(mgt["InprocServer32"]);
+              if (!string.IsNullOrEmpty(dllPath)) {
                 // A path already recorded is skipped, so a DLL registered under several classes
                 // appears once.
-                if (!this._registeredDLLs.NamedResultExists(tmpkey)) {
-                  FileHandler.WriteToDebugFile("Getting details for " + tmpkey);
-                  this._registeredDLLs.Results["Full File Path"] = tmpkey;
+                if (!this._registeredDLLs.NamedResultExists(dllPath)) {
+                  FileHandler.WriteToDebugFile("Getting details for " + dllPath);
+                  this._registeredDLLs.Results["Full File Path"] = dllPath;
                   this._registeredDLLs.Results["Threading Model"] = VerifyNotNullAndReturn(mgt["ThreadingModel"]);
                   this._registeredDLLs.Results["Description"] = VerifyNotNullAndReturn(mgt["Caption"]);
                   this._registeredDLLs.AddEntryToResultsArray();
@@ -2135,37 +2132,37 @@ namespace SysCompare {
           // Quotes are removed, doubled backslashes collapsed and then every backslash doubled,
           // the text upper-cased and single quotes escaped for the WQL literal. Example:
           // "C:\Foo\bar.dll" becomes C:\\FOO\\BAR.DLL.
-          tmpkey = entry["Full File Path"].Replace("\"", "").Replace("\\\\", "\\").Replace("\\", "\\\\").ToUpperInvariant().Replace("'", "\\'");
-          ManagementObjectCollection detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select  FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + tmpkey + "'");
+          dllPath = entry["Full File Path"].Replace("\"", "").Replace("\\\\", "\\").Replace("\\", "\\\\").ToUpperInvariant().Replace("'", "\\'");
+          ManagementObjectCollection detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select  FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + dllPath + "'");
           //If the files could not be found, guess at an alternative name path. This was the number one complaint, it seems many of these are bogus, but whatever, we do what we can to check 32 bit to 64 bit moves, x86 moves to program files, etc
-          if (detailCollection.Count == 0 && tmpkey.Contains("SYSWOW64")) {
+          if (detailCollection.Count == 0 && dllPath.Contains("SYSWOW64")) {
             FileHandler.WriteToDebugFile("File not found, trying syswow64 replacement");
-            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + tmpkey.Replace("SYSWOW64","SYSTEM32")+ "'");
+            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + dllPath.Replace("SYSWOW64","SYSTEM32")+ "'");
           }
-          if (detailCollection.Count == 0 && tmpkey.Contains("SYSTEM32")) {
+          if (detailCollection.Count == 0 && dllPath.Contains("SYSTEM32")) {
             FileHandler.WriteToDebugFile("File not found, trying system32 replacement");
-            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + tmpkey.Replace("SYSTEM32", "SYSWOW64") + "'");
+            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + dllPath.Replace("SYSTEM32", "SYSWOW64") + "'");
           }
-          if (detailCollection.Count == 0 && tmpkey.Contains("PROGRAM FILES")) {
+          if (detailCollection.Count == 0 && dllPath.Contains("PROGRAM FILES")) {
             FileHandler.WriteToDebugFile("File not found, trying program files replacement");
-            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + tmpkey.Replace("PROGRAM FILES", "PROGRAM FILES (X86)") + "'");
+            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + dllPath.Replace("PROGRAM FILES", "PROGRAM FILES (X86)") + "'");
           }
-          if (detailCollection.Count == 0 && tmpkey.Contains("PROGRAM FILES (X86)")) {
+          if (detailCollection.Count == 0 && dllPath.Contains("PROGRAM FILES (X86)")) {
             FileHandler.WriteToDebugFile("File not found, trying program files x86 replacement");
-            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + tmpkey.Replace("PROGRAM FILES (X86)", "PROGRAM FILES") + "'");
+            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + dllPath.Replace("PROGRAM FILES (X86)", "PROGRAM FILES") + "'");
           }
           // A bare file name with no backslash is tried under the system folder on C and then on
           // D. The inserted prefix is lowercase and uses single backslashes, which are doubled
           // only inside the query.
-          if (detailCollection.Count == 0 && !tmpkey.Contains("\\")) {
+          if (detailCollection.Count == 0 && !dllPath.Contains("\\")) {
             FileHandler.WriteToDebugFile("File not found, trying C system32 path insertion");
-            tmpkey = tmpkey.Insert(0, "c:\\windows\\system32\\");
-            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + tmpkey.Replace("\\","\\\\") + "'");
+            dllPath = dllPath.Insert(0, "c:\\windows\\system32\\");
+            detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + dllPath.Replace("\\","\\\\") + "'");
             if (detailCollection.Count == 0) {
               //try the d: drive replacement
               FileHandler.WriteToDebugFile("File not found, trying D system32 insertion");
-              tmpkey = tmpkey.Replace("c:\\windows\\system32\\", "d:\\windows\\system32\\");
-              detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + tmpkey.Replace("\\", "\\\\") + "'");
+              dllPath = dllPath.Replace("c:\\windows\\system32\\", "d:\\windows\\system32\\");
+              detailCollection = this.ExecuteWmiQuery("\\root\\CIMV2", "select FileSize,Version,FileName,Extension,LastModified,Manufacturer from CIM_DataFile where name = '" + dllPath.Replace("\\", "\\\\") + "'");
             }
           }
           if (detailCollection.Count > 0) {
@@ -2179,7 +2176,7 @@ namespace SysCompare {
             }
           }
           else {
-            FileHandler.WriteToDebugFile("File not found, adding file to bad list: " + tmpkey);
+            FileHandler.WriteToDebugFile("File not found, adding file to bad list: " + dllPath);
             // Unfound entries are removed after the loop, because removing them from
             // ArrayOfResults during the foreach would break the enumeration.
             duds.Add(entry);
@@ -2192,8 +2189,8 @@ namespace SysCompare {
           FileHandler.WriteToDebugFile("Removing bad files from array");
           this._registeredDLLs.ArrayOfResults.Remove(entry);
         }
-        watchOttObject.Stop();
-        FileHandler.WriteToDebugFile("Total Lapse for DLL (sec): " + watchOttObject.Elapsed.TotalSeconds);
+        watchTotal.Stop();
+        FileHandler.WriteToDebugFile("Total Lapse for DLL (sec): " + watchTotal.Elapsed.TotalSeconds);
         return true;
       }
       catch {
@@ -2221,9 +2218,9 @@ namespace SysCompare {
     private void PopulateRegistryValues(WMIQuery queryToPopulate) {
       try {
         FileHandler.WriteToDebugFile("Find Value Names");
-        string[] sayFilesCarryBlades = RemoteRegistryKey.OpenRemoteBaseKey(queryToPopulate.RegistryBase, this.wmiTargetName).OpenSubKey(queryToPopulate.QuerySyntax).GetValueNames();
+        string[] valueNames = RemoteRegistryKey.OpenRemoteBaseKey(queryToPopulate.RegistryBase, this.wmiTargetName).OpenSubKey(queryToPopulate.QuerySyntax).GetValueNames();
         FileHandler.WriteToDebugFile("Query Complete");
-        foreach (string s in sayFilesCarryBlades) {
+        foreach (string s in valueNames) {
           queryToPopulate.AddPropertyName(s, null);
           // A missing key surfaces as a NullReferenceException that is not caught here. The expert
           // wrappers' catch turns it into NotifyOnly.
@@ -2302,16 +2299,15 @@ namespace SysCompare {
             if (groupMemberCollection.Count > 0) {
               foreach (ManagementObject atm in groupMemberCollection) {
                 FileHandler.WriteToDebugFile("User Parse");
-                string username = atm["PartComponent"].ToString();
                 // PartComponent reads like ...Domain="DOM",Name="user". Skipping "Domain=" (7
                 // characters), removing Name= and the quotes gives "DOM,user", which is then
                 // split.
                 string[] breakout = atm["PartComponent"].ToString().Substring(atm["PartComponent"].ToString().IndexOf("Domain=") + 7).Replace("Name=", "").Replace("\"", "").Split(",".ToCharArray());
-                username = breakout[1];
+                string memberName = breakout[1];
                 if (breakout[0].ToLowerInvariant() != this.targetName.ToLowerInvariant()) {
-                  username = breakout[0] + "\\" + breakout[1];
+                  memberName = breakout[0] + "\\" + breakout[1];
                 }
-                users.Results.Add("Member", username);
+                users.Results.Add("Member", memberName);
                 users.AddEntryToResultsArray();
               }
             }
@@ -2414,7 +2410,7 @@ namespace SysCompare {
         long size = long.Parse(memorySize) * unitBytes;
         string[] SizeOrder = { "GB", "MB", "KB", "Bytes" };
         // Mod starts at 1024^3 = 1073741824, matching "GB", and each step divides it by 1024.
-        long Mod = (long)Math.Pow(1024, unchecked((long)(SizeOrder.Length - 1)));
+        long Mod = (long)Math.Pow(1024, SizeOrder.Length - 1);
         foreach (string MySize in SizeOrder) {
           // The comparison is strict, so exactly 1073741824 shows "1024 MB", not "1 GB". Sizes of
           // 0 and 1 fall through to "0 Bytes".
@@ -2447,14 +2443,14 @@ namespace SysCompare {
         if (publicNames != null) {
           FileHandler.WriteToDebugFile("Value Found");
           foreach (string node in publicNames) {
-            ComputerToScan tmp = new ComputerToScan();
+            ComputerToScan detectedNode = new ComputerToScan();
             // Keeps the text before the first ":" of each entry.
-            tmp.ComputerName = node.Split(":".ToCharArray())[0];
+            detectedNode.ComputerName = node.Split(":".ToCharArray())[0];
             // Detected nodes inherit this scan's account and password.
-            tmp.UserName = this.username;
-            tmp.Password = this.password;
-            this.detectedNodeNames.Add(tmp);
-            FileHandler.WriteToDebugFile("Node found - " + tmp.ComputerName);
+            detectedNode.UserName = this.username;
+            detectedNode.Password = this.password;
+            this.detectedNodeNames.Add(detectedNode);
+            FileHandler.WriteToDebugFile("Node found - " + detectedNode.ComputerName);
           }
         }
         else {
@@ -2466,11 +2462,11 @@ namespace SysCompare {
             string node = this.GetRegistryValue(Microsoft.Win32.RegistryHive.LocalMachine, "Cluster\\Nodes\\" + newNode, "NodeName");
             FileHandler.WriteToDebugFile("Node " + node);
             if (!string.IsNullOrEmpty(node)) {
-              ComputerToScan tmp = new ComputerToScan();
-              tmp.ComputerName = node;
-              tmp.UserName = this.username;
-              tmp.Password = this.password;
-              this.detectedNodeNames.Add(tmp);
+              ComputerToScan detectedNode = new ComputerToScan();
+              detectedNode.ComputerName = node;
+              detectedNode.UserName = this.username;
+              detectedNode.Password = this.password;
+              this.detectedNodeNames.Add(detectedNode);
             }
           }
         }
