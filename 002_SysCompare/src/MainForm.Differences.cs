@@ -69,7 +69,7 @@ namespace SysCompare
 
                 // A parent folder index of 2 marks a new scan, so the old differences are cleared
                 // first. Any other index adds to the differences already in the tree.
-                if (parentFolderIndex == 2)//clear differences if we are running a new scan
+                if (parentFolderIndex == (int)NavFolders.Differences)//clear differences if we are running a new scan
                     ClearDifferences();
 
 

@@ -679,7 +679,7 @@ namespace SysCompare
 			{
 				// The side panels need at least 633 pixels. With no panel shown the minimum drops
 				// to 100.
-				this.splitContainer1.Panel2MinSize = 633;
+				this.splitContainer1.Panel2MinSize = _quickLaunchStaticWidth;
 			}
 			else
 			{
@@ -712,7 +712,7 @@ namespace SysCompare
 			{
 				UpdateExperts(node);
 			}
-			ComputeDifferences(_listOfNodes, 2);
+			ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 		}
 
 		/// <summary>

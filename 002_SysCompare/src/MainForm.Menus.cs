@@ -194,7 +194,7 @@ namespace SysCompare
 
 				RefreshTimer.Enabled = checkToolAutoScan.Checked;
 				toggleLoadingStatusMessage();
-				ComputeDifferences(_listOfNodes, 2);
+				ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 			}
 			else
 			{
@@ -228,7 +228,7 @@ namespace SysCompare
 				toggleContentMenu(true);
 				// Differences are recomputed after each added scan so the differences folder
 				// reflects the new machine.
-				ComputeDifferences(_listOfNodes, 2);
+				ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 			}
 
 		}
@@ -492,7 +492,7 @@ namespace SysCompare
 			this.Cursor = Cursors.Default;
 
 			toggleLoadingStatusMessage();
-			ComputeDifferences(_listOfNodes, 2);
+			ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 
 		}
 
@@ -586,7 +586,7 @@ namespace SysCompare
 				toggleLoadingStatusMessage();
 				Application.UseWaitCursor = false;
 
-				ComputeDifferences(_listOfNodes, 2);
+				ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 				// Redraws the current node since redraws were blocked while loading.
 				ShowGridResults(NavigationTree.SelectedNode, DetailsPane);
 			}
@@ -616,7 +616,7 @@ namespace SysCompare
 
 		private void menuItemDoDifference_Click(object sender, SmartItemClickEventArgs e)
 		{
-			ComputeDifferences(_listOfNodes, 2);
+			ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 		}
 
 		private void menuItemAbout_Click(object sender, SmartItemClickEventArgs e)
@@ -759,9 +759,9 @@ namespace SysCompare
 			ArrayList allDiffResults = new ArrayList();
 			ArrayList allDiffNames = new ArrayList();
 
-			foreach (TreeNode diffChild in NavigationTree.Nodes[0].Nodes[2].Nodes)
+			foreach (TreeNode diffChild in NavigationTree.Nodes[0].Nodes[(int)NavFolders.Differences].Nodes)
 			{
-				this.DisplayDifferencesResults((ArrayList)NavigationTree.Nodes[0].Nodes[2].Tag, (object[][])diffChild.Tag, this.gridControlExportUse, diffChild.Text);
+				this.DisplayDifferencesResults((ArrayList)NavigationTree.Nodes[0].Nodes[(int)NavFolders.Differences].Tag, (object[][])diffChild.Tag, this.gridControlExportUse, diffChild.Text);
 				allDiffResults.Add(FileHandler.ExportToTempExcelFile(this.gridControlExportUse));
 				allDiffNames.Add(diffChild.Text);
 				// The export grid is reused, so it is cleared between sheets to avoid carrying

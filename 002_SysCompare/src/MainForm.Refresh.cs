@@ -50,7 +50,7 @@ namespace SysCompare
 					// are cleared.
 					if (_listOfNodes.Count > 1)
 					{
-						ComputeDifferences(_listOfNodes, 2);
+						ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 					}
 					else
 					{
@@ -204,7 +204,7 @@ namespace SysCompare
 							AddNodeToTree(newlyAddedNode, NavFolders.CurrentSystems);
 						}
 						toggleContentMenu(true);
-						ComputeDifferences(_listOfNodes, 2);
+						ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 					}
 				}
 				else
@@ -285,7 +285,7 @@ namespace SysCompare
 				ArrayList oldNodes = new ArrayList();
 
 				//First, build list of the scanned computers
-				foreach (TreeNode refreshMe in NavigationTree.Nodes[0].Nodes[0].Nodes)
+				foreach (TreeNode refreshMe in NavigationTree.Nodes[0].Nodes[(int)NavFolders.CurrentSystems].Nodes)
 				{
 					ComputerScan cs = refreshMe.Tag as ComputerScan;
 					ComputerToScan cts = new ComputerToScan();
@@ -298,7 +298,7 @@ namespace SysCompare
 				//Include the saved views computers in the AutoScan
 				if (UserOptions.AutoScanIncludeSaved)
 				{
-					foreach (TreeNode refreshMe in NavigationTree.Nodes[0].Nodes[1].Nodes)
+					foreach (TreeNode refreshMe in NavigationTree.Nodes[0].Nodes[(int)NavFolders.SavedViews].Nodes)
 					{
 						ComputerScan cs = refreshMe.Tag as ComputerScan;
 						ComputerToScan cts = new ComputerToScan();
@@ -326,12 +326,12 @@ namespace SysCompare
 					AddNodeToTree(newlyAddedNode, NavFolders.CurrentSystems);
 				}
 				toggleContentMenu(true);
-				ComputeDifferences(_listOfNodes, 2);
+				ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 
 
 				// Alerts go out only when the differences folder has at least one entry after the
 				// new comparison.
-				if (NavigationTree.Nodes[0].Nodes[2].Nodes.Count > 0)
+				if (NavigationTree.Nodes[0].Nodes[(int)NavFolders.Differences].Nodes.Count > 0)
 				{
 					if (UserOptions.SMTPSendAlerts)
 					{
@@ -348,7 +348,7 @@ namespace SysCompare
 						string nodesListed = "";
 						// The computer list is filled only when the differences folder carries an
 						// ArrayList; otherwise the warning is logged with an empty list.
-						if (NavigationTree.Nodes[0].Nodes[2].Tag is ArrayList)
+						if (NavigationTree.Nodes[0].Nodes[(int)NavFolders.Differences].Tag is ArrayList)
 						{
 							foreach (ComputerScan nodeFound in MainForm.ArrayOfNodes)
 							{
@@ -406,7 +406,7 @@ namespace SysCompare
 				ReadyGridToDisplay();
 				if (_listOfNodes.Count > 1)
 				{
-					ComputeDifferences(_listOfNodes, 2);
+					ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 				}
 				else
 				{
@@ -537,13 +537,13 @@ namespace SysCompare
 					this.UpdateNodeNames(currentNode);
 				}
 
-				ComputeDifferences(_listOfNodes, 2);
+				ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 			}
 			// A forced recompute with fewer than two computers cannot compare, so the computer
 			// nodes are built again instead.
 			if (_forceComputeDifferences && _listOfNodes.Count > 1)
 			{
-				ComputeDifferences(_listOfNodes, 2);
+				ComputeDifferences(_listOfNodes, (int)NavFolders.Differences);
 			}
 			else if (_forceComputeDifferences)
 			{
@@ -556,18 +556,18 @@ namespace SysCompare
 		private void ReAddComputersToTree()
 		{
 			ComputerScan cs;
-			foreach (TreeNode tn in NavigationTree.Nodes[0].Nodes[0].Nodes)  //Current systems node
+			foreach (TreeNode tn in NavigationTree.Nodes[0].Nodes[(int)NavFolders.CurrentSystems].Nodes)  //Current systems node
 			{
 				// The ComputerScan is taken from _listOfNodes; IndexOf returns -1 for a scan not
 				// in the list, and the index then throws.
 				cs = _listOfNodes[_listOfNodes.IndexOf(tn.Tag as ComputerScan)];
-				NavigationTree.Nodes[0].Nodes[0].Nodes.Remove(tn);
+				NavigationTree.Nodes[0].Nodes[(int)NavFolders.CurrentSystems].Nodes.Remove(tn);
 				AddNodeToTree(cs, NavFolders.CurrentSystems);
 			}
-			foreach (TreeNode tn in NavigationTree.Nodes[0].Nodes[1].Nodes) // saved views node
+			foreach (TreeNode tn in NavigationTree.Nodes[0].Nodes[(int)NavFolders.SavedViews].Nodes) // saved views node
 			{
 				cs = _listOfNodes[_listOfNodes.IndexOf(tn.Tag as ComputerScan)];
-				NavigationTree.Nodes[0].Nodes[1].Nodes.Remove(tn);
+				NavigationTree.Nodes[0].Nodes[(int)NavFolders.SavedViews].Nodes.Remove(tn);
 				AddNodeToTree(cs, NavFolders.SavedViews);
 			}
 

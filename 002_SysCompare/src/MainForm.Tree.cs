@@ -456,7 +456,7 @@ namespace SysCompare
                 else    // custom comparison results
                 {
                     // Collapse the text comparison Tab
-                    LeafNode[2].Collapse();
+                    LeafNode[(int)NavFolders.Differences].Collapse();
 
                     // Here parentFolderIndex counts children of NavigationTree.Nodes[0], not
                     // NavFolders values, so it must match that node's child order at the time of
