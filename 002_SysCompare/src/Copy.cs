@@ -15,7 +15,7 @@ namespace SysCompare
             //Header line from the column titles
             foreach (Column column in grid.Columns)
             {
-                builder.Append(column.Title.ToString().Replace("\n", " ") + "\t");
+                builder.Append(column.Title.Replace("\n", " ") + "\t");
             }
             builder.AppendLine();
 

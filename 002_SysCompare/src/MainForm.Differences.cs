@@ -78,7 +78,7 @@ namespace SysCompare
 				{
 					// Every section adds exactly one entry per scan, in sourceNodes order, so
 					// column i of a difference always belongs to computer i.
-					nodes.Add((WMIQuery)comp.DiskDrives);
+					nodes.Add(comp.DiskDrives);
                    
 				}
 

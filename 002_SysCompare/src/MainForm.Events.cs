@@ -98,8 +98,7 @@ namespace SysCompare
 									{
 										// The hex rewrite happens before the link checks below, so
 										// those checks see the rewritten text.
-										string strHex = String.Format("0x{0:X8} ({0})", intValue);
-										rowDetailsPane.Cells[j].Value = strHex;
+										rowDetailsPane.Cells[j].Value = String.Format("0x{0:X8} ({0})", intValue);
 									}
 								}
 								// This matches text starting with KB or Q followed by six digits,

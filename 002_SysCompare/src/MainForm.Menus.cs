@@ -48,7 +48,7 @@ namespace SysCompare
 				//Is a WMI Query selected that returned no results?
 				if (SelectedItem.Tag is WMIQuery &&  (SelectedItem.Tag as WMIQuery).ArrayOfResults.Count == 0 && (SelectedItem.Tag as WMIQuery).Results.Count == 0)
 				{
-               ((TabControl)this.hiddenTabControl).SelectedTab = this.tabPageNoProperties;
+               this.hiddenTabControl.SelectedTab = this.tabPageNoProperties;
 
                // Panel2 is widened to the quick-launch width and the splitter pulled back so the
                // info tab fits; e.g. with a form 1000 wide and a static width of 300, a splitter
@@ -79,7 +79,7 @@ namespace SysCompare
 					// export grid, so exporting never switches tabs.
 					if (SelectedItem.Tag == null)	//couldn't connect to system, no properties on branches of tree.
 					{
-                  ((TabControl)this.hiddenTabControl).SelectedTab = this.MissingItemTab;
+                  this.hiddenTabControl.SelectedTab = this.MissingItemTab;
 						this.splitContainer1.Panel2MinSize = _quickLaunchStaticWidth;
 						if (this.splitContainer1.SplitterDistance > this.Width - _quickLaunchStaticWidth)
 						{
@@ -88,7 +88,7 @@ namespace SysCompare
 					}
 					else if (SelectedItem.Tag is SoftwareEdition)	//For lite versions, to the upgrade banner is display
 					{
-                  ((TabControl)this.hiddenTabControl).SelectedTab = this.LiteLimitTab;
+                  this.hiddenTabControl.SelectedTab = this.LiteLimitTab;
 						
                   this.splitContainer1.Panel2MinSize = _quickLaunchStaticWidth;
 						if (this.splitContainer1.SplitterDistance > this.Width - _quickLaunchStaticWidth)
@@ -177,7 +177,7 @@ namespace SysCompare
 					else
 					{
 						FileHandler.WriteToDebugFile("Local Computer Scan");
-						ComputerScan computer = new ComputerScan(Dns.GetHostName().ToString().ToUpperInvariant(), null, null, nodeChooser.DisabledScanCategories);
+						ComputerScan computer = new ComputerScan(Dns.GetHostName().ToUpperInvariant(), null, null, nodeChooser.DisabledScanCategories);
 						computer.LocalScan = true;
 						try
 						{
@@ -318,7 +318,7 @@ namespace SysCompare
 			else
 			{
 				this.checkToolAutoScan.Enabled = false;
-            ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
+            this.hiddenTabControl.SelectedTab = this.QuickLaunchTab;
 
 			}
 			#endregion
@@ -333,7 +333,7 @@ namespace SysCompare
                {
 						this.splitContainer1.Panel2MinSize = _quickLaunchStaticWidth;
 						
-                  ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
+                  this.hiddenTabControl.SelectedTab = this.QuickLaunchTab;
 
                   if (this.splitContainer1.SplitterDistance > this.Width - _quickLaunchStaticWidth)
 						{
@@ -342,7 +342,7 @@ namespace SysCompare
                }
 					else if ((NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.CurrentSystems || (NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.SavedViews || (NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.CustomFolder)
 					{
-                  ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
+                  this.hiddenTabControl.SelectedTab = this.QuickLaunchTab;
 
 						if (this.NavigationTree.SelectedNode.Nodes.Count > 0)
 						{
@@ -354,7 +354,7 @@ namespace SysCompare
 					}
 					else if ((NavFolders)NavigationTree.SelectedNode.Tag == NavFolders.Category)
 					{
-                  ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
+                  this.hiddenTabControl.SelectedTab = this.QuickLaunchTab;
 
 						this.menuItemRefreshNode.Enabled = true;
 						setSingularPluralText("SINGLE");
@@ -372,7 +372,7 @@ namespace SysCompare
 					{
 						if (_listOfNodes.Count < 2)
 						{
-                     ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
+                     this.hiddenTabControl.SelectedTab = this.QuickLaunchTab;
 
 						}
 					}
@@ -380,7 +380,7 @@ namespace SysCompare
 				//the tag is the actual node of computer scan object
 				else if (this.NavigationTree.SelectedNode.Tag is ComputerScan)
 				{
-               ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
+               this.hiddenTabControl.SelectedTab = this.QuickLaunchTab;
 
 					this.menuItemRefreshNode.Enabled = true;
 					setSingularPluralText("SINGLE");
@@ -395,7 +395,7 @@ namespace SysCompare
 				//this is the list of WMI objects
             else if (this.NavigationTree.SelectedNode.Tag is ArrayList)
 				{
-               ((TabControl)this.hiddenTabControl).SelectedTab = this.QuickLaunchTab;
+               this.hiddenTabControl.SelectedTab = this.QuickLaunchTab;
 
 					if (this.NavigationTree.SelectedNode.Text != "Computed Differences")
 					{
@@ -410,7 +410,7 @@ namespace SysCompare
 				}
 				else if (this.NavigationTree.SelectedNode.Tag is WMIQuery)
 				{
-               ((TabControl)this.hiddenTabControl).SelectedTab = this.GridTab;
+               this.hiddenTabControl.SelectedTab = this.GridTab;
 
 					// Can press F5 for this node
 					this.menuItemRefreshNode.Enabled = true;
@@ -423,7 +423,7 @@ namespace SysCompare
 				}
 				else if (this.NavigationTree.SelectedNode.Tag is object[][])
 				{
-               ((TabControl)this.hiddenTabControl).SelectedTab = this.GridTab;
+               this.hiddenTabControl.SelectedTab = this.GridTab;
 					this.menuItemExportExcel.Enabled = true;
 					this.menuItemPrint.Enabled = true;
 				}

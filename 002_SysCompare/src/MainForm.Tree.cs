@@ -69,11 +69,9 @@ namespace SysCompare
                 category.Nodes.Add(childNode);
                 foreach (Dictionary<string, string> info in computer.DiskDrives.ArrayOfResults)
                 {
-                    TreeNode diskDriveNode = new TreeNode((string)info["Model"], 8, 8);
+                    TreeNode diskDriveNode = new TreeNode(info["Model"], 8, 8);
                     WMIDiskDrives driveDetail = new WMIDiskDrives();
-                    // IndexOf returns the first equal entry, and the dictionary is the same
-                    // reference as info, so this hands each detail node the entry being iterated.
-                    driveDetail.Results = computer.DiskDrives.ArrayOfResults[computer.DiskDrives.ArrayOfResults.IndexOf(info)] as Dictionary<string, string>;
+                    driveDetail.Results = info;
                     diskDriveNode.Tag = driveDetail;
                     childNode.Nodes.Add(diskDriveNode);
                 }
@@ -98,7 +96,7 @@ namespace SysCompare
                         memoryNode = new TreeNode(info["Name"], 11, 11);
                     }
                     WMIPhysicalMemory physicalMemory = new WMIPhysicalMemory();
-                    physicalMemory.Results = computer.PhysicalMemory.ArrayOfResults[computer.PhysicalMemory.ArrayOfResults.IndexOf(info)] as Dictionary<string, string>;
+                    physicalMemory.Results = info;
                     memoryNode.Tag = physicalMemory;
                     childNode.Nodes.Add(memoryNode);
                 }
@@ -110,9 +108,9 @@ namespace SysCompare
                 category.Nodes.Add(childNode);
                 foreach (Dictionary<string, string> info in computer.NetworkAdapters.ArrayOfResults)
                 {
-                    TreeNode nicNode = new TreeNode((string)info["Product Name"], 24, 24);
+                    TreeNode nicNode = new TreeNode(info["Product Name"], 24, 24);
                     WMINetworkAdapters netAdapters = new WMINetworkAdapters();
-                    netAdapters.Results = computer.NetworkAdapters.ArrayOfResults[computer.NetworkAdapters.ArrayOfResults.IndexOf(info)] as Dictionary<string, string>;
+                    netAdapters.Results = info;
                     nicNode.Tag = netAdapters;
                     childNode.Nodes.Add(nicNode);
                 }
@@ -142,9 +140,9 @@ namespace SysCompare
                 category.Nodes.Add(childNode);
                 foreach (Dictionary<string, string> info in computer.Processors.ArrayOfResults)
                 {
-                    TreeNode procNode = new TreeNode((string)info["Device Id"], 25, 25);
+                    TreeNode procNode = new TreeNode(info["Device Id"], 25, 25);
                     WMIProcessors procDetail = new WMIProcessors();
-                    procDetail.Results = computer.Processors.ArrayOfResults[computer.Processors.ArrayOfResults.IndexOf(info)] as Dictionary<string, string>;
+                    procDetail.Results = info;
                     procNode.Tag = procDetail;
                     childNode.Nodes.Add(procNode);
                 }

@@ -84,7 +84,7 @@ namespace SysCompare
             }
 
             // Shows the host name in upper case, for example "Local Computer (PC01)".
-            this.localNodeButton.Text = "Local Computer (" + System.Net.Dns.GetHostName().ToString().ToUpper(CultureInfo.CurrentCulture) + ")";
+            this.localNodeButton.Text = "Local Computer (" + System.Net.Dns.GetHostName().ToUpper(CultureInfo.CurrentCulture) + ")";
 
             TreeNode standardNode = new TreeNode("Standard Categories", 0, 0);
             standardNode.Checked = true;
