@@ -33,8 +33,7 @@ namespace SysCompare
 
             // Property labels and disabled settings come from the first non-null result, so every
             // machine is assumed to use the same query.
-            string[] arrayOfComments = firstWMIResult.PropertyNames;
-            object[] diffSpacer;
+            string[] propertyNames = firstWMIResult.PropertyNames;
             List<object[]> returnValues = new List<object[]>();
             ArrayList arrTrackedIndices = new ArrayList();
             ArrayList disabledProperties = UserOptions.GetDisabledProperties(firstWMIResult.QueryName);
@@ -52,8 +51,8 @@ namespace SysCompare
                         // The list is sorted so entries appear in a stable alphabetical order.
                         if (wmiRow.ContainsKey(singleWMIResult.IndexProperty)
                             && wmiRow[singleWMIResult.IndexProperty] != null
-                            && !arrTrackedIndices.Contains(wmiRow[singleWMIResult.IndexProperty].ToString().ToUpperInvariant()))
-                            arrTrackedIndices.Add(wmiRow[singleWMIResult.IndexProperty].ToString().ToUpperInvariant());
+                            && !arrTrackedIndices.Contains(wmiRow[singleWMIResult.IndexProperty].ToUpperInvariant()))
+                            arrTrackedIndices.Add(wmiRow[singleWMIResult.IndexProperty].ToUpperInvariant());
                     }
                 }
             }
@@ -83,7 +82,7 @@ namespace SysCompare
                         else
                         {
                             //check to see if there is at least one difference amongst the properties.
-                            foreach (string currentProperty in arrayOfComments)
+                            foreach (string currentProperty in propertyNames)
                             {
                                 if (!disabledProperties.Contains(currentProperty))
                                 {
@@ -131,16 +130,15 @@ namespace SysCompare
                 if (fullRowMissing || foundDifference || UserOptions.ShowAllProperties)
                 {
                     //if this is not the first entry downward.. add a spacer here. (null) we will not do any checking .. if there isn't at least 1 result in collection. This will output a null collection.
-                    if (returnValues.Count > 0 && arrayOfComments.Length > 1)
+                    if (returnValues.Count > 0 && propertyNames.Length > 1)
                     {
                         // A spacer row of all nulls separates entries. It has one slot for the
                         // label plus one per machine, so column counts stay equal.
-                        diffSpacer = new object[arrayOfComputerWMIResults.Count + 1];
-                        returnValues.Add(diffSpacer);
+                        returnValues.Add(new object[arrayOfComputerWMIResults.Count + 1]);
                     }
 
                     //go through each property listed.
-                    foreach (string currentProperty in arrayOfComments)
+                    foreach (string currentProperty in propertyNames)
                     {
                         //check with the disabled property list to see if we should print or not.
                         if (!disabledProperties.Contains(currentProperty))
@@ -205,7 +203,7 @@ namespace SysCompare
         {
             bool displayDifferenceRow = false;
             ArrayList returnValues = new ArrayList();
-            ArrayList allComments = new ArrayList();
+            ArrayList allPropertyNames = new ArrayList();
             // Hidden properties come from the first machine that was scanned.
             ArrayList disabledProperties = UserOptions.GetDisabledProperties(listOfComputerWMIResults.Find(r => r != null)?.QueryName);
 
@@ -217,8 +215,8 @@ namespace SysCompare
                 {
                     foreach (string s in singleWMIResult.PropertyNames)
                     {
-                        if (!String.IsNullOrEmpty(s) && !allComments.Contains(s) && !disabledProperties.Contains(s))
-                            allComments.Add(s);
+                        if (!String.IsNullOrEmpty(s) && !allPropertyNames.Contains(s) && !disabledProperties.Contains(s))
+                            allPropertyNames.Add(s);
 
                     }
                     computerNotInScan = false;
@@ -228,14 +226,14 @@ namespace SysCompare
                 return null;
 
             // The first machine that was scanned is the baseline for every comparison.
-            WMIQuery baseWatcher = listOfComputerWMIResults.Find(r => r != null);
+            WMIQuery baseResult = listOfComputerWMIResults.Find(r => r != null);
 
-            foreach (string s in allComments)
+            foreach (string s in allPropertyNames)
             {
                 string first;
                 string data;
                 //set whether the first sample has this property so we can test if it's missing or just different.
-                baseWatcher.Results.TryGetValue(s, out first);
+                baseResult.Results.TryGetValue(s, out first);
 
                 //we're going to go through all other samples against our first and see if they are a different..
                 foreach (WMIQuery wmiComputer in listOfComputerWMIResults)
