@@ -9,13 +9,13 @@ namespace SysCompare
 {
 	internal partial class MainForm
 	{
-		// Items whose handlers are named after them but that MainForm.cs does not declare.
+		// Items declared with the layout; the other controls are declared in MainForm.cs.
 		private MenuItem menuItemScanNew;
 		private MenuItem menuItemDoDifference;
 		private MenuItem menuItemExportXML;
 		private MenuItem menuItemRefreshAll;
 		private MainMenuItem mainMenuItemOptions;
-		private Tool tool2;
+		private Tool toolADScan;
 		private Tool toolIPScan;
 		private Tool toolBarBulkScan;
 
@@ -129,7 +129,7 @@ namespace SysCompare
 			this.popupMenuItemColor = new PopupMenuItem("Color Scheme");
 			this.checkMenuItemNoColor = Check("No Color", this.checkMenuItemNoColor_Click);
 			this.checkMenuItemBlueGrey = Check("Blue Grey", this.checkMenuItemBlueGrey_Click);
-			this.checkMenuItem1Army = Check("Army", this.checkMenuItem1Army_Click);
+			this.checkMenuItemArmy = Check("Army", this.checkMenuItemArmy_Click);
 			this.checkMenuItemClassic = Check("Classic", this.checkMenuItemClassic_Click);
 			this.checkMenuItemGradient = Check("Gradient", this.checkMenuItemGradient_Click);
 			this.checkMenuItemInverseGreen = Check("Inverse Green", this.checkMenuItemInverseGreen_Click);
@@ -140,7 +140,7 @@ namespace SysCompare
 			this.checkMenuItemTheLargeBlues = Check("The Large Blues", this.checkMenuItemTheLargeBlues_Click);
 			this.checkMenuItemBlueGrey.Checked = true;
 			this.popupMenuItemColor.Items.AddRange(new object[] {
-				this.checkMenuItemNoColor, this.checkMenuItemBlueGrey, this.checkMenuItem1Army, this.checkMenuItemClassic,
+				this.checkMenuItemNoColor, this.checkMenuItemBlueGrey, this.checkMenuItemArmy, this.checkMenuItemClassic,
 				this.checkMenuItemGradient, this.checkMenuItemInverseGreen, this.checkMenuItemSunshine, this.checkMenuItemTan,
 				this.checkMenuItemTerminal, this.checkMenuItemTheBlues, this.checkMenuItemTheLargeBlues});
 			this.popupMenuItemExperts = new PopupMenuItem("Registry Experts");
@@ -153,16 +153,16 @@ namespace SysCompare
 			this.popupMenuItemExperts.Items.AddRange(new object[] {
 				this.checkMenuItemLanmanServer, this.checkMenuItemLanmanWorkstation, this.checkMenuItemTCP, new SeparatorMenuItem(),
 				this.checkMenuItemMemoryMgmt, this.checkMenuItemTerminalServer, this.checkMenuItemFileSystem});
-			this.popupMenuItem1 = new PopupMenuItem("Icon Size");
+			this.popupMenuItemIconSize = new PopupMenuItem("Icon Size");
 			this.checkMenuItemSmallIcons = Check("Small Icons", this.checkMenuItemSmallIcons_Click);
 			this.checkMenuItemMediumIcons = Check("Medium Icons", this.checkMenuItemMediumIcons_Click);
 			this.checkMenuItemLargeIcons = Check("Large Icons", this.checkMenuItemLargeIcons_Click);
-			this.popupMenuItem1.Items.AddRange(new object[] {
+			this.popupMenuItemIconSize.Items.AddRange(new object[] {
 				this.checkMenuItemSmallIcons, this.checkMenuItemMediumIcons, this.checkMenuItemLargeIcons});
 			this.checkMenuItemShowHexValues = Check("Show Hex Values", this.checkMenuItemShowHexValues_Click);
 			this.mainMenuItemView.Items.AddRange(new object[] {
 				this.menuItemRefreshNode, this.menuItemRefreshAll, new SeparatorMenuItem(), this.popupMenuItemColor,
-				this.popupMenuItemExperts, this.popupMenuItem1, new SeparatorMenuItem(), this.checkMenuItemShowHexValues});
+				this.popupMenuItemExperts, this.popupMenuItemIconSize, new SeparatorMenuItem(), this.checkMenuItemShowHexValues});
 			//
 			// Activities
 			//
@@ -175,12 +175,12 @@ namespace SysCompare
 			this.menuItemDoDifference = Item("Compute Differences", this.menuItemDoDifference_Click);
 			this.menuItemCreateCustomView = Item("Create Custom Comparison View...", this.menuItemCreateCustomView_Click);
 			this.menuItemCustomQueryDialog = Item("Custom Queries...", this.menuItemCustomQueryDialog_Click);
-			this.menuItem2 = Item("Options...", this.menuItem9_Click);
+			this.menuItemActivitiesOptions = Item("Options...", this.menuItemActivitiesOptions_Click);
 			this.checkMenuItemAutoScan = Check("AutoScan", this.checkMenuItemAutoScan_Click);
 			this.mainMenuItemActivities.Items.AddRange(new object[] {
 				this.menuItemScanANode, this.menuItemBulkScan, this.menuItemIPScan, this.menuItemADScan, this.BulkImportNodesList,
 				new SeparatorMenuItem(), this.menuItemDoDifference, this.menuItemCreateCustomView, new SeparatorMenuItem(),
-				this.menuItemCustomQueryDialog, this.menuItem2, this.checkMenuItemAutoScan});
+				this.menuItemCustomQueryDialog, this.menuItemActivitiesOptions, this.checkMenuItemAutoScan});
 			//
 			// Options, a menu bar command, and Help
 			//
@@ -189,7 +189,7 @@ namespace SysCompare
 			this.mainMenuItemHelp = new MainMenuItem("Help");
 			this.menuItemOpenHelp = Item("SysCompare Help", this.menuItemOpenHelp_Click);
 			this.menuItemOnlineHelp = Item("Online Help", this.menuItemOnlineHelp_Click);
-			this.MenuWebsite = Item("GALMELIA Software Website", this.menuItem1_Click);
+			this.MenuWebsite = Item("GALMELIA Software Website", this.MenuWebsite_Click);
 			this.menuItemVersionCheck = Item("Check for Updates", this.menuItemVersionCheck_Click);
 			this.menuItemBuy = Item("Buy SysCompare Pro", this.menuItemBuy_Click);
 			this.menuItemApplyLicense = Item("Apply License File...", this.menuItemApplyLicense_Click);
@@ -209,10 +209,10 @@ namespace SysCompare
 			// tool bar
 			//
 			this.toolBarAddNode = ToolItem("Add Computer", this.toolBarAddNode_Click);
-			this.tool1 = ToolItem("New Scan", this.tool2_Click);
+			this.toolNewScan = ToolItem("New Scan", this.toolNewScan_Click);
 			this.toolBarBulkScan = ToolItem("Bulk Scan", this.toolBarBulkScan_Click);
 			this.toolIPScan = ToolItem("IP Scan", this.toolIPScan_Click);
-			this.tool2 = ToolItem("AD Scan", this.tool2_Click_1);
+			this.toolADScan = ToolItem("AD Scan", this.toolADScan_Click);
 			this.toolBarOpen = ToolItem("Open", this.toolBarOpen_Click);
 			this.toolBarSave = ToolItem("Save", this.toolBarSave_Click);
 			this.toolBarPrint = ToolItem("Print", this.toolBarPrint_Click);
@@ -227,7 +227,7 @@ namespace SysCompare
 			this.checkToolSplitter = new CheckTool("Column Splitter");
 			this.checkToolSplitter.Click += this.checkToolSplitter_Click;
 			this.smartToolBar1.Items.AddRange(new object[] {
-				this.toolBarAddNode, this.tool1, this.toolBarBulkScan, this.toolIPScan, this.tool2, new SeparatorTool(),
+				this.toolBarAddNode, this.toolNewScan, this.toolBarBulkScan, this.toolIPScan, this.toolADScan, new SeparatorTool(),
 				this.toolBarOpen, this.toolBarSave, this.toolBarPrint, this.toolBarExportExcel, new SeparatorTool(),
 				this.toolBarRemoveSystem, this.toolBarRefreshServer, new SeparatorTool(),
 				this.checkToolAutoScan, this.checkToolExpandColumns, this.checkToolSplitter});

@@ -868,7 +868,7 @@ namespace SysCompare
 				grid.ApplyStyleSheet(_activeStyleSheet);
 
 				// Properties the user has disabled for this query are left out of both layouts.
-				ArrayList disables = UserOptions.GetDisabledProperties(results.QueryName);
+				ArrayList disabledProperties = UserOptions.GetDisabledProperties(results.QueryName);
 
 				// When there are one or more record sets, each record is shown as a row with one
 				// column per property. When there are none, the single result is shown as
@@ -887,11 +887,11 @@ namespace SysCompare
                     labelHighLightBigLine.Visible = true;
 
                     //add Columns
-                    foreach (string str in results.PropertyNames)
+                    foreach (string propertyName in results.PropertyNames)
                     {
-                        if (!disables.Contains(str))
+                        if (!disabledProperties.Contains(propertyName))
                         {
-                            Column column = new Column(str);
+                            Column column = new Column(propertyName);
                             grid.Columns.Add(column);
                         }
                     }
@@ -905,19 +905,19 @@ namespace SysCompare
                         // each cell index equal to the index of the column added above for that
                         // property.
                         int cellCount = 0;
-                        foreach (string str in results.PropertyNames)
+                        foreach (string propertyName in results.PropertyNames)
 						{
-                            if (!disables.Contains(str))
+                            if (!disabledProperties.Contains(propertyName))
                             {
                                 // A missing or empty value shows as "<Null>", so every visible
                                 // column gets a cell value.
-                                if (resultInDictionary.ContainsKey(str) && !string.IsNullOrEmpty(resultInDictionary[str]))
+                                if (resultInDictionary.ContainsKey(propertyName) && !string.IsNullOrEmpty(resultInDictionary[propertyName]))
                                 {
                                     //add cells
-                                    _row.Cells[cellCount].Value = resultInDictionary[str];
+                                    _row.Cells[cellCount].Value = resultInDictionary[propertyName];
 
                                     //add hyperlinks, if applicable
-                                    System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(resultInDictionary[str], "(?i)http://([^\\.]+\\.)?([^\\.]+)\\.com.*");
+                                    System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(resultInDictionary[propertyName], "(?i)http://([^\\.]+\\.)?([^\\.]+)\\.com.*");
                                     if (m.Success)//indicates this is a url link and we need to treat as such
                                     {
                                         LinkLabel hyperCell = new LinkLabel();
@@ -994,38 +994,38 @@ namespace SysCompare
                         labelHighLightBigLine.Visible = true;
                     }
 
-					foreach (string str in results.PropertyNames)
+					foreach (string propertyName in results.PropertyNames)
 					{
-                        if (!disables.Contains(str))
+                        if (!disabledProperties.Contains(propertyName))
                         {
                             //add rows
                             _row = grid.DataRows.AddNew();
-                            _row.Cells[0].Value = str;
+                            _row.Cells[0].Value = propertyName;
                             _row.Cells[0].MouseEnter += new EventHandler(ShowTip);
                             _row.Cells[0].MouseLeave += new EventHandler(DetailsDisplay_MouseLeave);
                             _row.Cells[1].MouseEnter += new EventHandler(ShowTip);
                             _row.Cells[1].MouseLeave += new EventHandler(DetailsDisplay_MouseLeave);
 
                             //used to identify port_numbers to show hexadecimal, which is required for scanning ports with netstat
-                            int tmpCount = 0;
+                            int intValue = 0;
 
                             //results could be missing or empty, so verify
-                            if (results.Results.ContainsKey(str) && !string.IsNullOrEmpty(results.Results[str]))
+                            if (results.Results.ContainsKey(propertyName) && !string.IsNullOrEmpty(results.Results[propertyName]))
                             {
                                 // With hex display on, a value that parses as an int shows as hex
                                 // followed by decimal. For example, 445 shows as "0x000001BD
                                 // (445)", and -1 shows as "0xFFFFFFFF (-1)". Values that don't
                                 // parse, or that are beyond int range, show as they are.
-                                if (UserOptions.ShowHexValues && int.TryParse(results.Results[str], out tmpCount))
+                                if (UserOptions.ShowHexValues && int.TryParse(results.Results[propertyName], out intValue))
                                 {
                                     //add HEX = (decimal) if type is integer
-                                    _row.Cells[1].Value = string.Format("0x{0:X8} ({0})", tmpCount);
+                                    _row.Cells[1].Value = string.Format("0x{0:X8} ({0})", intValue);
                                 }
                                 else
-                                    _row.Cells[1].Value = results.Results[str];
+                                    _row.Cells[1].Value = results.Results[propertyName];
 
                                 //support hyperlinks
-                                if (results.Results[str].ToLower().Contains("http://"))
+                                if (results.Results[propertyName].ToLower().Contains("http://"))
                                 {
                                     LinkLabel hyperCell = new LinkLabel();
                                     _row.Cells[1].CellViewerManager = new CellViewerManager(hyperCell, "Text");

@@ -285,7 +285,7 @@ namespace SysCompare
 
 		#endregion
 		#region ScanTools
-		private void tool2_Click_1(object sender, SmartItemClickEventArgs e)
+		private void toolADScan_Click(object sender, SmartItemClickEventArgs e)
 		{
 			QueryADForComputers();
 		}
@@ -600,7 +600,7 @@ namespace SysCompare
 		/// 1 returns one name per line. Level 0 returns null, and a null or empty folder result is
 		/// passed straight to the clipboard or file call.
 		/// </summary>
-		private string copyComputerNames()
+		private string getSelectedComputerNames()
 		{
 			StringBuilder sb = new StringBuilder();
 			if (NavigationTree.SelectedNode.Level == 2)
@@ -634,22 +634,22 @@ namespace SysCompare
 
 		private void toolStripMenuItemCopyNodeNames_Click(object sender, EventArgs e)
 		{
-			Clipboard.SetDataObject(copyComputerNames());
+			Clipboard.SetDataObject(getSelectedComputerNames());
 		}
 
 		private void saveNamesToFiletoolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			FileHandler.SaveTextFile(copyComputerNames());
+			FileHandler.SaveTextFile(getSelectedComputerNames());
 		}
 
 		private void menuItemCopyNodeNames_Click(object sender, SmartItemClickEventArgs e)
 		{
-			Clipboard.SetDataObject(copyComputerNames());
+			Clipboard.SetDataObject(getSelectedComputerNames());
 		}
 
 		private void menuItemSaveNodeNames_Click(object sender, SmartItemClickEventArgs e)
 		{
-			FileHandler.SaveTextFile(copyComputerNames());
+			FileHandler.SaveTextFile(getSelectedComputerNames());
 		}
 		#endregion
 
@@ -762,17 +762,17 @@ namespace SysCompare
 				}
 				if (UserOptions.ExpertTCPIP)
 				{
-					TreeNode newNodeLTCPIP = new TreeNode("TCP-IP", 37, 37);
+					TreeNode newNodeTCPIP = new TreeNode("TCP-IP", 37, 37);
 					if ((node.Parent.Tag as ComputerScan).ExpertsCollection.ContainsKey("TCP-IP"))
 					{
 						//This will happen if we're refreshing or changing settings after a report has already been built.
-						newNodeLTCPIP.Tag = (node.Parent.Tag as ComputerScan).ExpertsCollection["TCP-IP"];
+						newNodeTCPIP.Tag = (node.Parent.Tag as ComputerScan).ExpertsCollection["TCP-IP"];
 					}
 					else
 					{
-						newNodeLTCPIP.Tag = new ExpertTCPIP();
+						newNodeTCPIP.Tag = new ExpertTCPIP();
 					}
-					node.Nodes.Add(newNodeLTCPIP);
+					node.Nodes.Add(newNodeTCPIP);
 				}
 				if (UserOptions.ExpertMemoryMgmt)
 				{

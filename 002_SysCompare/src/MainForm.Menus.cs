@@ -21,7 +21,7 @@ namespace SysCompare
 		/// Selection changes are ignored while the loading message is up, so bulk loads that add
 		/// nodes do not redraw the pane once per node.
 		/// </summary>
-		private void NavigationTree_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs SelectedItem)
+		private void NavigationTree_AfterSelect(object sender, System.Windows.Forms.TreeViewEventArgs e)
 		{
 			// The flag is set and cleared only by toggleLoadingStatusMessage, so every call there
 			// must be paired or the tree stops updating the pane.
@@ -32,7 +32,7 @@ namespace SysCompare
 				//Process all the UI events befor we try to redraw the screen that the user clicked on
 				System.Windows.Forms.Application.DoEvents();
 
-				ShowGridResults(SelectedItem.Node, DetailsPane);
+				ShowGridResults(e.Node, DetailsPane);
 			}
 		}
 
@@ -41,12 +41,12 @@ namespace SysCompare
 		/// differences for a compared item, or an info tab otherwise. A NullReferenceException,
 		/// such as from a node with no parent, is swallowed and leaves the pane unchanged.
 		/// </summary>
-		private void ShowGridResults(TreeNode SelectedItem, GridControl grid)
+		private void ShowGridResults(TreeNode node, GridControl grid)
 		{
 			try
 			{
 				//Is a WMI Query selected that returned no results?
-				if (SelectedItem.Tag is WMIQuery &&  (SelectedItem.Tag as WMIQuery).ArrayOfResults.Count == 0 && (SelectedItem.Tag as WMIQuery).Results.Count == 0)
+				if (node.Tag is WMIQuery &&  (node.Tag as WMIQuery).ArrayOfResults.Count == 0 && (node.Tag as WMIQuery).Results.Count == 0)
 				{
                this.hiddenTabControl.SelectedTab = this.tabPageNoProperties;
 
@@ -60,24 +60,24 @@ namespace SysCompare
 					}
 				}
 				//Is a WMI Query selected?
-				else if (SelectedItem.Tag is WMIQuery)
+				else if (node.Tag is WMIQuery)
 				{
-					DisplayGrid(SelectedItem.Tag as WMIQuery, grid);
+					DisplayGrid(node.Tag as WMIQuery, grid);
 				}
 				//is a Compared Item selected?
-				else if (SelectedItem.Tag is object[][])
+				else if (node.Tag is object[][])
 				{
 					// The parent node's Tag holds the list of compared scans and the child's Tag
 					// holds the rows of that difference; both casts assume a compared item sits
 					// directly under the differences folder.
-					DisplayDifferencesResults((ArrayList)SelectedItem.Parent.Tag, (object[][])SelectedItem.Tag, grid, SelectedItem.Text);
+					DisplayDifferencesResults((ArrayList)node.Parent.Tag, (object[][])node.Tag, grid, node.Text);
 				}
 				else if (grid != this.gridControlExportUse)		// if grid is the exporting grid then don't change any of the UI
 				{
 					// A null Tag on a non-folder node means the machine could not be reached, so
 					// the missing-item tab is shown instead of a grid; nothing here runs for the
 					// export grid, so exporting never switches tabs.
-					if (SelectedItem.Tag == null)	//couldn't connect to system, no properties on branches of tree.
+					if (node.Tag == null)	//couldn't connect to system, no properties on branches of tree.
 					{
                   this.hiddenTabControl.SelectedTab = this.MissingItemTab;
 						this.splitContainer1.Panel2MinSize = _quickLaunchStaticWidth;
@@ -86,7 +86,7 @@ namespace SysCompare
                      this.splitContainer1.SplitterDistance = this.Width - _quickLaunchStaticWidth;
 						}
 					}
-					else if (SelectedItem.Tag is SoftwareEdition)	//For lite versions, to the upgrade banner is display
+					else if (node.Tag is SoftwareEdition)	//For lite versions, to the upgrade banner is display
 					{
                   this.hiddenTabControl.SelectedTab = this.LiteLimitTab;
 						
@@ -672,7 +672,7 @@ namespace SysCompare
 			DetailsPane.ApplyStyleSheet(_noStyle);
 		}
 
-		private void checkMenuItem1Army_Click(object sender, SmartItemClickEventArgs e)
+		private void checkMenuItemArmy_Click(object sender, SmartItemClickEventArgs e)
 		{
 			_activeStyleSheet = Xceed.Grid.StyleSheet.Army;
 
@@ -905,7 +905,7 @@ namespace SysCompare
 			}
 		}
 
-		private void tool2_Click(object sender, SmartItemClickEventArgs e)
+		private void toolNewScan_Click(object sender, SmartItemClickEventArgs e)
 		{
 			addNode();
 		}

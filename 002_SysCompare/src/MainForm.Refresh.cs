@@ -61,7 +61,7 @@ namespace SysCompare
 			UpdateMenuControls();
 		}
 
-		private void menuItem1_Click(object sender, SmartItemClickEventArgs e)
+		private void MenuWebsite_Click(object sender, SmartItemClickEventArgs e)
 		{
 			Process.Start("http://www.vendor.example");
 		}
@@ -73,22 +73,22 @@ namespace SysCompare
 			Cursor = Cursors.Default;
 		}
 
-		private static void CheckForUpdate(object notifyUser)
+		private static void CheckForUpdate(object silent)
 		{
 			if (Thread.CurrentThread.Name == null)
                 Thread.CurrentThread.Name = "UpdateChecker";
 
 			// Starts as true so that a WebException raised before the argument is read shows no
 			// message box.
-			bool notify = true;
+			bool isSilent = true;
 			try
 			{
-				// notifyUser is an object so the method can also be started as a thread callback;
+				// silent is an object so the method can also be started as a thread callback;
 				// true means stay silent unless an update is found.
-				notify = (bool)notifyUser;
+				isSilent = (bool)silent;
 				string newVersionURL = WebHandler.CheckVersionOnWebsite();
 				//No new Version, otherwise return the URL
-				if ((newVersionURL.Length == 0) && (!notify))
+				if ((newVersionURL.Length == 0) && (!isSilent))
 				{
 
 					RightAwareMessageBox.Show("This version is current. No updates are needed.", "SysCompare Update",
@@ -108,7 +108,7 @@ namespace SysCompare
 			}
 			catch (WebException)
 			{
-				if (!notify)
+				if (!isSilent)
 				{
 
 					RightAwareMessageBox.Show("Unable to verify latest version. Please try again later.", "SysCompare Update",
@@ -166,23 +166,23 @@ namespace SysCompare
 			// Level 1 is a folder under the root, so every computer in that folder is rescanned.
 			if (NavigationTree.SelectedNode.Level == 1)
 			{
-				TreeNodeCollection selectedNodes = NavigationTree.SelectedNode.Nodes;
+				TreeNodeCollection folderNodes = NavigationTree.SelectedNode.Nodes;
 				// With more than one computer the scans go through a single BulkStatus dialog;
 				// with one computer the single scan path is used.
 				if (NavigationTree.SelectedNode.Nodes.Count > 1)
 				{
-					ArrayList increasedSpeedToRefreshAll = new ArrayList();
+					ArrayList computersToScan = new ArrayList();
 
-					foreach (TreeNode refreshMe in selectedNodes)
+					foreach (TreeNode refreshMe in folderNodes)
 					{
 						ComputerScan cs = refreshMe.Tag as ComputerScan;
 						ComputerToScan cts = new ComputerToScan();
 						cts.ComputerName = cs.Name;
 						cts.Password = cs.Password;
 						cts.UserName = cs.UserName;
-						increasedSpeedToRefreshAll.Add(cts);
+						computersToScan.Add(cts);
 					}
-					BulkStatus scanStatus = new BulkStatus(increasedSpeedToRefreshAll, true);
+					BulkStatus scanStatus = new BulkStatus(computersToScan, true);
 
 					if (scanStatus.ShowDialog() == DialogResult.OK)
 					{
@@ -191,7 +191,7 @@ namespace SysCompare
 						// Removing a node changes the selection and the folder's nodes, so both are read first.
 						bool replace = (NavigationTree.SelectedNode.Tag is NavFolders) &&
 							((NavFolders)NavigationTree.SelectedNode.Tag != NavFolders.SavedViews);
-						foreach (TreeNode removeMe in new ArrayList(selectedNodes))
+						foreach (TreeNode removeMe in new ArrayList(folderNodes))
 						{
 							if (replace)
 							{
@@ -209,7 +209,7 @@ namespace SysCompare
 				}
 				else
 				{
-					foreach (TreeNode refreshMe in selectedNodes)
+					foreach (TreeNode refreshMe in folderNodes)
 					{
 						ComputerScan oldScan = refreshMe.Tag as ComputerScan;
 						//This is in case this is a refreshed scan to overwrite
@@ -235,7 +235,7 @@ namespace SysCompare
 				{
 					TreeNode parent = NavigationTree.SelectedNode;
 					//Traverses up tree to find server node
-					for (int xx = 0; xx <= NavigationTree.SelectedNode.Level; xx++)
+					for (int i = 0; i <= NavigationTree.SelectedNode.Level; i++)
 					{
 						if (parent.Tag is ComputerScan)
 						{
@@ -281,7 +281,7 @@ namespace SysCompare
 				// The timer is stopped while the rescan runs so that a tick cannot start a second
 				// refresh, and it is started again only after the counter is reset above.
 				RefreshTimer.Enabled = false;
-				ArrayList increasedSpeedToRefreshAll = new ArrayList();
+				ArrayList computersToScan = new ArrayList();
 				ArrayList oldNodes = new ArrayList();
 
 				//First, build list of the scanned computers
@@ -292,7 +292,7 @@ namespace SysCompare
 					cts.ComputerName = cs.Name;
 					cts.Password = cs.Password;
 					cts.UserName = cs.UserName;
-					increasedSpeedToRefreshAll.Add(cts);
+					computersToScan.Add(cts);
 					oldNodes.Add(refreshMe);
 				}
 				//Include the saved views computers in the AutoScan
@@ -305,12 +305,12 @@ namespace SysCompare
 						cts.ComputerName = cs.Name;
 						cts.Password = cs.Password;
 						cts.UserName = cs.UserName;
-						increasedSpeedToRefreshAll.Add(cts);
+						computersToScan.Add(cts);
 						oldNodes.Add(refreshMe);
 					}
 				}
 
-				BulkStatus scanStatus = new BulkStatus(increasedSpeedToRefreshAll, true);
+				BulkStatus scanStatus = new BulkStatus(computersToScan, true);
 				//Blocks until complete - quiet scan
 				scanStatus.QuietScan();
 
@@ -336,7 +336,7 @@ namespace SysCompare
 					if (UserOptions.SMTPSendAlerts)
 					{
 
-						SendDifferrencesEmail();
+						SendDifferencesEmail();
 					}
 					if (!string.IsNullOrEmpty(UserOptions.AutoOutputFile))
 					{
@@ -375,7 +375,7 @@ namespace SysCompare
 			Cursor = Cursors.Default;
 		}
 
-		private void SendDifferrencesEmail()
+		private void SendDifferencesEmail()
 		{
 			string reportFileName = FileHandler.GetTempFileName();
 			ExportAllDifferences(false, reportFileName);
@@ -484,7 +484,7 @@ namespace SysCompare
 			}
 		}
 
-		private void menuItem9_Click(object sender, SmartItemClickEventArgs e)
+		private void menuItemActivitiesOptions_Click(object sender, SmartItemClickEventArgs e)
 		{
 			OptionsDialog optionChoices = new OptionsDialog();
 			optionChoices.ShowDialog(this);

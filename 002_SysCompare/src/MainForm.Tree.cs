@@ -329,11 +329,11 @@ namespace SysCompare
             }
 
             TreeNode customCategory = new TreeNode("Custom WMI Queries", 32, 32);  // add another fake category folder
-            TreeNode childNode2 = new TreeNode("Registry Experts", 34, 34);
+            TreeNode registryExpertsNode = new TreeNode("Registry Experts", 34, 34);
             if (_edition == SoftwareEdition.Pro)
             {
                 customCategory.Tag = NavFolders.Category;
-                childNode2.Tag = NavFolders.Category;
+                registryExpertsNode.Tag = NavFolders.Category;
                 // In Pro, the custom query folder is only shown when at least one custom query
                 // exists; in other editions it is always shown so the edition can be reported.
                 if (computer.CustomQueriesCollection.Count > 0)
@@ -341,9 +341,9 @@ namespace SysCompare
                     Leaf.Nodes.Add(customCategory);
                     foreach (WMIQuery item in computer.CustomQueriesCollection.Values)
                     {
-                        TreeNode childNode1 = new TreeNode(item.QueryName, 33, 33);
-                        childNode1.Tag = item;
-                        customCategory.Nodes.Add(childNode1);
+                        TreeNode queryNode = new TreeNode(item.QueryName, 33, 33);
+                        queryNode.Tag = item;
+                        customCategory.Nodes.Add(queryNode);
                     }
                 }
             }
@@ -351,11 +351,11 @@ namespace SysCompare
             {
                 Leaf.Nodes.Add(customCategory);
                 customCategory.Tag = _edition;    // provide reason for missing functions
-                childNode2.Tag = _edition;    // provide reason for missing functions
+                registryExpertsNode.Tag = _edition;    // provide reason for missing functions
             }
             // The Registry Experts node is added in every edition, after the custom query folder
             // whenever that folder is shown.
-            Leaf.Nodes.Add(childNode2);
+            Leaf.Nodes.Add(registryExpertsNode);
 
             TreeNode comparisonCategory = new TreeNode("Registry Comparisons", 38, 38);  // add another fake category folder
             if (_edition == SoftwareEdition.Pro)
@@ -393,7 +393,7 @@ namespace SysCompare
         void AddCustomRegistryKey(Dictionary<string, WMIRegistry> subKeysCollection, TreeNode parentLeaf, bool topnode = false)
         {
             string queryName;
-            TreeNode childNode1;
+            TreeNode keyNode;
             foreach (WMIRegistry queryItem in subKeysCollection.Values)
             {
                 queryName = queryItem.QueryName;
@@ -404,13 +404,13 @@ namespace SysCompare
                     queryName = string.Format("{0} (HK{1}\\{2})", queryName, queryItem.RegistryBase, queryItem.QuerySyntax);
                 }
 
-                childNode1 = new TreeNode(queryName, 38, 38);
-                childNode1.Tag = queryItem;
-                parentLeaf.Nodes.Add(childNode1);
+                keyNode = new TreeNode(queryName, 38, 38);
+                keyNode.Tag = queryItem;
+                parentLeaf.Nodes.Add(keyNode);
 
                 // Recursion ends when a key has no subkeys; each level adds its subkeys under the
                 // node just created, so the tree mirrors the subkey nesting.
-                AddCustomRegistryKey(queryItem.RegistrySubKeys, childNode1);
+                AddCustomRegistryKey(queryItem.RegistrySubKeys, keyNode);
             }
         }
 
@@ -434,8 +434,8 @@ namespace SysCompare
             // A comparison leaf is skipped when either its section name or the optional category
             // name is in the user's disabled list; a null optionalCatName does not by itself
             // suppress the leaf.
-            bool disableIfEqual = UserOptions.DisabledCategories.Contains(section);
-            if (!disableIfEqual && !UserOptions.DisabledCategories.Contains(optionalCatName))
+            bool sectionDisabled = UserOptions.DisabledCategories.Contains(section);
+            if (!sectionDisabled && !UserOptions.DisabledCategories.Contains(optionalCatName))
             {
                 TreeNode leafDiff = new TreeNode(section, iconCode, iconCode);
                 leafDiff.Tag = data;

@@ -129,7 +129,7 @@ namespace SysCompare
 		private System.Windows.Forms.ContextMenuStrip contextMenuNodes;
 		private System.Windows.Forms.ToolStripMenuItem removeNodeToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem refreshNodeToolStripMenuItem;
-		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItem1Army;
+		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemArmy;
 		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemClassic;
 		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemGradient;
 		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemInverseGreen;
@@ -140,7 +140,7 @@ namespace SysCompare
 		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemTheBlues;
 		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemTheLargeBlues;
 		private Xceed.SmartUI.Controls.TabStrip.Tab tab1;
-		private Xceed.SmartUI.Controls.ToolBar.Tool tool1;
+		private Xceed.SmartUI.Controls.ToolBar.Tool toolNewScan;
 		private Xceed.SmartUI.Controls.MenuBar.MenuItem menuItemExportExcel;
 		private Xceed.SmartUI.Controls.ToolBar.ComboBoxTool comboBoxTool1;
 		private System.Windows.Forms.ImageList iconListToolBar;
@@ -205,7 +205,7 @@ namespace SysCompare
 		private Xceed.SmartUI.Controls.MenuBar.MenuItem menuItemIPScan;
 		private Xceed.SmartUI.Controls.MenuBar.MenuItem menuItemADScan;
 		private Xceed.SmartUI.Controls.MenuBar.MenuItem menuItemBulkScan;
-		private Xceed.SmartUI.Controls.MenuBar.MenuItem menuItem2;
+		private Xceed.SmartUI.Controls.MenuBar.MenuItem menuItemActivitiesOptions;
 		private Xceed.SmartUI.Controls.MenuBar.SeparatorMenuItem separatorMenuItem1;
 		private Splitter splitterHighlights;
 		private Panel panelHighLightsArea;
@@ -241,7 +241,7 @@ namespace SysCompare
 		private CheckTool checkToolExpandColumns;
 		private CheckTool checkToolSplitter;
 		private Xceed.SmartUI.Controls.MenuBar.SeparatorMenuItem separatorMenuItem7;
-		private Xceed.SmartUI.Controls.MenuBar.PopupMenuItem popupMenuItem1;
+		private Xceed.SmartUI.Controls.MenuBar.PopupMenuItem popupMenuItemIconSize;
 		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemLargeIcons;
 		private Xceed.SmartUI.Controls.MenuBar.CheckMenuItem checkMenuItemSmallIcons;
 		private PictureBox pictureBoxCloseHighLights;
@@ -444,9 +444,9 @@ namespace SysCompare
 			// LeafNode[0], [1] and [2] always hold Current Scans, Saved Scans and Computed
 			// Differences in that order. The numbers 0, 10, 30 and 3 are indexes into whichever
 			// tree image list is active.
-			TreeNode NewNode = new TreeNode("Scanned Computers", 30, 30, LeafNode);			
-			NewNode.Tag = NavFolders.Home;
-			NavigationTree.Nodes.Add(NewNode);
+			TreeNode rootNode = new TreeNode("Scanned Computers", 30, 30, LeafNode);			
+			rootNode.Tag = NavFolders.Home;
+			NavigationTree.Nodes.Add(rootNode);
 
 			NavigationTree.ExpandAll();
 
