@@ -47,8 +47,7 @@ namespace SysCompare
         uint filterModes;
 
         /// <summary>
-        /// Never assigned here, so it keeps its default value unless set elsewhere in the class;
-        /// the SIDString branches depend on that value.
+        /// Never assigned, so it stays None; the SIDString branches depend on that value.
         /// </summary>
         DirectorySelectionFormats directorySelectionFormat;
 
@@ -173,13 +172,13 @@ namespace SysCompare
                             scopeInitInfo[i].flScope |= DsopScopeInitInfoFilters.DsopScopeFilterDefaultFilterComputer;
                             // filterModes is shared by both loop passes, so scope 1 also gets
                             // every bit added while building scope 0.
-                            filterModes |= DsopFilterFilterFilter.DsopFilterComputer;
+                            filterModes |= DsopFilters.DsopFilterComputer;
 
                             // Groups only add well-known principals and the default group filter
                             // when combined with Computers or Users.
                             if ((directoryObjectsFilter & DirectoryObjects.Groups) != 0)
                             {
-                                filterModes |= DsopFilterFilterFilter.DsopFilterWellKnownPrincipal;
+                                filterModes |= DsopFilters.DsopFilterWellKnownPrincipal;
                                 scopeInitInfo[i].flScope |= DsopScopeInitInfoFilters.DsopScopeFilterDefaultFilterGroup;
                             }
                         }
@@ -188,21 +187,21 @@ namespace SysCompare
                         {
                             scopeInitInfo[i].Filter.flDownlevel |= DsopDownLevelFilters.DsopDownLevelFilterUser;
                             scopeInitInfo[i].flScope |= DsopScopeInitInfoFilters.DsopScopeFilterDefaultFilterUser;
-                            filterModes |= DsopFilterFilterFilter.DsopFilterUser;
+                            filterModes |= DsopFilters.DsopFilterUser;
 
                             if ((directoryObjectsFilter & DirectoryObjects.Groups) != 0)
                             {
-                                filterModes |= DsopFilterFilterFilter.DsopFilterWellKnownPrincipal;
+                                filterModes |= DsopFilters.DsopFilterWellKnownPrincipal;
                                 scopeInitInfo[i].flScope |= DsopScopeInitInfoFilters.DsopScopeFilterDefaultFilterGroup;
                             }
                         }
                         
                         if ((directoryObjectsFilter & DirectoryObjects.Groups) != 0)
                         {
-                            filterModes |= DsopFilterFilterFilter.DsopFilterBuiltInGroup |
-                                DsopFilterFilterFilter.DsopFilterUniversalGroupsSE |
-                                DsopFilterFilterFilter.DsopFilterGlobalGroupsSE |
-                                DsopFilterFilterFilter.DsopFilterDomainLocalGroupsSE;
+                            filterModes |= DsopFilters.DsopFilterBuiltInGroup |
+                                DsopFilters.DsopFilterUniversalGroupsSE |
+                                DsopFilters.DsopFilterGlobalGroupsSE |
+                                DsopFilters.DsopFilterDomainLocalGroupsSE;
                         }
 
                         // The same bits go to downlevel and all three uplevel modes, so the filter
@@ -214,7 +213,7 @@ namespace SysCompare
                     }
 
                     // Scope-specific: The first scope specific structure is the StartingScope
-                    scopeInitInfo[0].flScope |= DsopScopeTypeFilters.DsopScopeTypeTargetCcomputer;
+                    scopeInitInfo[0].flScope |= DsopScopeInitInfoFilters.DsopScopeFilterStartingScope;
 
                     scopeInitInfo[0].flType = DsopScopeTypeFilters.DsopScopeTypeUpLevelJoinedDomain | DsopScopeTypeFilters.DsopScopeTypeDownLevelJoinedDomain;
                     // All bits set, so the second scope accepts every scope type not already
@@ -456,7 +455,7 @@ namespace SysCompare
         #region Structures and Classes
         internal class DsopScopeTypeFilters
         {
-            internal const uint DsopScopeTypeTargetCcomputer = 0x00000001;
+            internal const uint DsopScopeTypeTargetComputer = 0x00000001;
 
             internal const uint DsopScopeTypeUpLevelJoinedDomain = 0x00000002;
 
@@ -466,7 +465,7 @@ namespace SysCompare
 
             internal const uint DsopScopeTypeGlobalCatalog = 0x00000010;
 
-            internal const uint DscopScopeTypeExternalUpLevelDomain = 0x00000020;
+            internal const uint DsopScopeTypeExternalUpLevelDomain = 0x00000020;
 
             internal const uint DsopScopeTypeExternalDownLevelDomain = 0x00000040;
 
@@ -550,7 +549,7 @@ namespace SysCompare
         }
 
         
-        internal class DsopFilterFilterFilter
+        internal class DsopFilters
         {
             /// <summary>
             /// Return objects that are hidden from AD DS display.
@@ -615,7 +614,7 @@ namespace SysCompare
             /// </summary>
             internal const uint DsopFilterComputer = 0x00000800;
 
-            private DsopFilterFilterFilter()
+            private DsopFilters()
             {
 
             }
@@ -686,7 +685,7 @@ namespace SysCompare
             /// <summary>
             /// Return Network SID.
             /// </summary>
-            internal const uint DsopDownLevelFilterNetWork = 0x80001000;
+            internal const uint DsopDownLevelFilterNetwork = 0x80001000;
 
             /// <summary>
             /// Return Service SID.
@@ -716,7 +715,7 @@ namespace SysCompare
             /// <summary>
             /// Return Local Service SID.
             /// </summary>
-            internal const uint DsopDownLevelFiliterLocalService = 0x80040000;
+            internal const uint DsopDownLevelFilterLocalService = 0x80040000;
 
             /// <summary>
             /// Return Network Service SID.
@@ -742,7 +741,7 @@ namespace SysCompare
             /// E_NOTIMPL as a signed int; unchecked is needed because the constant does not fit in
             /// int.
             /// </summary>
-            internal const int NoTimpl = unchecked((int)0x80004001);
+            internal const int NotImpl = unchecked((int)0x80004001);
 
             private HResult()
             {
@@ -820,7 +819,7 @@ namespace SysCompare
         /// The field order matches the native DSOP_FILTER_FLAGS: the uplevel block first, then the
         /// downlevel flags.
         /// </summary>
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)] // no fixed buffers used
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         internal struct DsopFilter
         {
             internal DsopUpLevelFilter Uplevel;
@@ -843,7 +842,7 @@ namespace SysCompare
             internal uint flScopeType;
         }
 
-        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)] // no fixed buffers
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
         internal struct DSSelectionList
         {
             internal uint cItems;

@@ -98,37 +98,37 @@ namespace SysCompare
             hardwareNode.Name = "FOLDER";
             standardNode.Nodes.Add(hardwareNode);
 
-            hardwareNode.Nodes.Add(PopulateProperties(new WMIDiskDrives(), 4));
-            hardwareNode.Nodes.Add(PopulateProperties(new WMIPhysicalMemory(), 11));
-            hardwareNode.Nodes.Add(PopulateProperties(new WMINetworkAdapters(), 19));
-            hardwareNode.Nodes.Add(PopulateProperties(new WMIPnPDevices(), 26));
-            hardwareNode.Nodes.Add(PopulateProperties(new WMIPrintDrivers(), 6));
-            hardwareNode.Nodes.Add(PopulateProperties(new WMIProblemDevices(), 14));
-            hardwareNode.Nodes.Add(PopulateProperties(new WMIProcessors(), 25));
-            hardwareNode.Nodes.Add(PopulateProperties(new WMIHWInfo(), 20));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMIDiskDrives(), 4));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMIPhysicalMemory(), 11));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMINetworkAdapters(), 19));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMIPnPDevices(), 26));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMIPrintDrivers(), 6));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMIProblemDevices(), 14));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMIProcessors(), 25));
+            hardwareNode.Nodes.Add(CreateCategoryNode(new WMIHWInfo(), 20));
 
             TreeNode softwareNode = new TreeNode("Software Categories", 2, 2);
             softwareNode.Checked = true;
             softwareNode.Name = "FOLDER";
             standardNode.Nodes.Add(softwareNode);
 
-            softwareNode.Nodes.Add(PopulateProperties(new WMIWindowsActivation(), 13));
-            softwareNode.Nodes.Add(PopulateProperties(new WMISystemDrivers(), 12));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIEnvironmentVariables(), 22));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIGroupPolicies(), 31));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIInstalledApplications(), 15));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIOSOptionalFeatures(), 44));
-            softwareNode.Nodes.Add(PopulateProperties(new WMILocalGroups(), 47));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIPageFiles(), 16));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIProcesses(), 21));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIServerFeatures(), 45));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIServices(), 29));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIShares(), 5));
-            softwareNode.Nodes.Add(PopulateProperties(new WMISoftwareUpdates(), 23));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIStartupApplications(), 7));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIPatches(), 23));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIUnsignedDrivers(), 18));
-            softwareNode.Nodes.Add(PopulateProperties(new WMIDebug(), 27));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIWindowsActivation(), 13));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMISystemDrivers(), 12));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIEnvironmentVariables(), 22));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIGroupPolicies(), 31));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIInstalledApplications(), 15));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIOSOptionalFeatures(), 44));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMILocalGroups(), 47));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIPageFiles(), 16));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIProcesses(), 21));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIServerFeatures(), 45));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIServices(), 29));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIShares(), 5));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMISoftwareUpdates(), 23));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIStartupApplications(), 7));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIPatches(), 23));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIUnsignedDrivers(), 18));
+            softwareNode.Nodes.Add(CreateCategoryNode(new WMIDebug(), 27));
 
             TreeNode advancedCategories = new TreeNode("Advanced Categories", 0, 0);
             advancedCategories.Checked = false;
@@ -145,9 +145,9 @@ namespace SysCompare
             registryExpert.Checked = true;
             advancedCategories.Nodes.Add(registryExpert);
 
-            TreeNode ConfigExpert = new TreeNode("Configuration Experts", 34, 34);
-            ConfigExpert.Checked = true;
-            advancedCategories.Nodes.Add(ConfigExpert);
+            TreeNode configExpert = new TreeNode("Configuration Experts", 34, 34);
+            configExpert.Checked = true;
+            advancedCategories.Nodes.Add(configExpert);
             
             // lengthy, off by default
             TreeNode registeredDLLNode = new TreeNode("Registered DLLs", 46, 46);
@@ -176,7 +176,7 @@ namespace SysCompare
         /// Only the query's QueryName is used; iconIndex points into imageListTreeIcons, which is
         /// filled from MainForm's icons.
         /// </summary>
-        private TreeNode PopulateProperties(WMIQuery query, int iconIndex)
+        private TreeNode CreateCategoryNode(WMIQuery query, int iconIndex)
         {
             TreeNode node = new TreeNode(query.QueryName, iconIndex, iconIndex);
             node.Checked = true;

@@ -81,8 +81,8 @@ namespace SysCompare {
         internal static string IconSize {
             get {
                 // The stored text is compared with the MediumIcon, SmallIcon and LargeIcon
-                // constants below. The default "1" matches MediumIcon.
-                return key.GetValue("IconSize", "1").ToString();
+                // constants below.
+                return key.GetValue("IconSize", MediumIcon).ToString();
             }
             set {
                 WriteSetting("IconSize", value);
@@ -692,10 +692,10 @@ namespace SysCompare {
             get {
                 // A missing value casts to null and yields an empty dictionary. A non-MultiString
                 // value makes the cast throw.
-                string[] queries = (string[])key.GetValue("CustomRegistryQueryNames");
-                System.Collections.Generic.Dictionary<string, WMIRegistry> registryqueries = new System.Collections.Generic.Dictionary<string, WMIRegistry>();
-                if (queries != null) {
-                    foreach (string s in queries) {
+                string[] queryNames = (string[])key.GetValue("CustomRegistryQueryNames");
+                System.Collections.Generic.Dictionary<string, WMIRegistry> registryQueries = new System.Collections.Generic.Dictionary<string, WMIRegistry>();
+                if (queryNames != null) {
+                    foreach (string s in queryNames) {
                         WMIRegistry query = new WMIRegistry();
                         // Each listed name is expected to have a "Key" value under
                         // CustomRegistryQueries\<name>.
@@ -733,12 +733,12 @@ namespace SysCompare {
                             query.IncludeSubRegistryKeys = false;
                         }
 
-                        if (!registryqueries.ContainsKey(s)) {
-                            registryqueries.Add(s, query);
+                        if (!registryQueries.ContainsKey(s)) {
+                            registryQueries.Add(s, query);
                         }
                     }
                 }
-                return registryqueries;
+                return registryQueries;
             }
             /// <summary>
             /// Handles the storage of all custom WMI queries stored by the user
