@@ -33,8 +33,7 @@ namespace SysCompare
 		private static string _applicationTitle;
 		private static long refreshIntervalCounter;
 		/// <summary>
-		/// Indexed 0 to 2 in the order the fixed folders are created in InitializeTree. Rebuilding
-		/// the tree replaces the entries.
+		/// The computer node that AddNodeToTree builds and fills with its categories.
 		/// </summary>
 		private static TreeNode Leaf;
 		private static DataRow _row;
