@@ -1881,7 +1881,7 @@ namespace SysCompare {
               FileHandler.WriteToDebugFile("Property loop");
               //this will puke on special occassions, just continue to the next iteration if it barfs
               try {
-                query.Results.Add(name, VerifyNotNullAndReturnStringorDateTime(mgt[name]));
+                query.Results.Add(name, VerifyNotNullAndReturnStringOrDateTime(mgt[name]));
               }
               catch (ManagementException) {
                 // A property that fails to read is left out of this row, and the row is still
@@ -2345,7 +2345,7 @@ namespace SysCompare {
     /// </summary>
     /// <param name="result">Property that is var checked</param>
     /// <returns>string value or null</returns>
-    private static string VerifyNotNullAndReturnStringorDateTime(object result) {
+    private static string VerifyNotNullAndReturnStringOrDateTime(object result) {
       if ((result ?? "").ToString().Length > 0) {
         FileHandler.WriteToDebugFile("Raw Proerty Value: " + result.ToString());
         string ret = result.ToString().Trim().Replace("\\??\\", "").Replace("\"", "").Replace("_", " ");
